@@ -410,7 +410,7 @@ public class GM : MonoBehaviour
                     speedrunFinishSummary.Initialise();
                 } 
             }
-            if (MM.stageType == StageTypes.Main)
+            if (MM.stageType == stageType.builtIn)
             {
                 string stageId = stage.stageId;
                 Skin[] skins = MM.playerSkins;

@@ -1,0 +1,5 @@
+public enum editClass
+{
+    element,
+    text
+}

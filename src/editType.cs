@@ -1,0 +1,6 @@
+public enum editType
+{
+    place,
+    move,
+    remove
+}

@@ -1,0 +1,9 @@
+public enum keyType
+{
+    jump,
+    snap,
+    pause,
+    flag,
+    timeSlow,
+    restart
+}

@@ -1,0 +1,6 @@
+public enum potionType
+{
+    star,
+    feather,
+    mushroom
+}

@@ -1,0 +1,6 @@
+public enum stageType
+{
+    builtIn,
+    created,
+    imported
+}

@@ -1,0 +1,23 @@
+// Stand-in for Unity's BaseEventData, PointerEventData and RaycastResult (UnityEngine.EventSystems): plain data.
+namespace UnityEngine.EventSystems
+{
+    public class BaseEventData
+    {
+        readonly EventSystem system;
+        public BaseEventData(EventSystem eventSystem) { system = eventSystem; }
+        public GameObject selectedObject { get => system.currentSelectedGameObject; set => system.SetSelectedGameObject(value); }
+    }
+
+    public class PointerEventData : BaseEventData
+    {
+        public enum InputButton { Left = 0, Right = 1, Middle = 2 }
+        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
+        public InputButton button;
+        public Vector2 position;
+        public GameObject pointerEnter, pointerDrag;
+        public RaycastResult pointerCurrentRaycast;
+        public bool dragging;
+    }
+
+    public struct RaycastResult { public GameObject gameObject; }
+}
