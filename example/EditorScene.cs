@@ -54,6 +54,7 @@ public static class EditorScene
         lem.genWidth = 10;
         lem.genHeight = 6;
         lem.pickupOrb = mm.elements[6].previewObject;
+        lem.currentElement = mm.elements[2]; // the wall tool is picked at the start (the cup template's grid step reads it)
 
         GameObject previewGo = Node("PreviewSprite", root.transform, false);
         EditorPreviewSprite preview = previewGo.AddComponent<EditorPreviewSprite>();

@@ -18,6 +18,7 @@ public class Host
     public static Host Start(string dataDir, bool cup)
     {
         StandIn.Reset();
+        StandIn.SetMousePosition(new Vector3(Screen.width / 2f, Screen.height / 2f)); // the pointer starts mid-screen
         Directory.CreateDirectory(dataDir);
         Application.persistentDataPath = Path.GetFullPath(dataDir);
         Cup = cup;
@@ -134,8 +135,9 @@ public class Host
                 }
             case "scroll": StandIn.SetScroll(Num(rest)); StandIn.Step(); return true;
             case "key": { var k = Key(rest); StandIn.PressKey(k); StandIn.Step(); StandIn.ReleaseKey(k); StandIn.Step(); return true; }
-            case "down": StandIn.PressKey(Key(rest)); StandIn.Step(); return true;
-            case "up": StandIn.ReleaseKey(Key(rest)); StandIn.Step(); return true;
+            // A mouse button pressed or released also reaches the object the pointer was last sent to (enter/click).
+            case "down": { var k = Key(rest); StandIn.PressKey(k); if (hovered && Mouse(k) is var b && b != null) StandInPointer.Down(hovered, b.Value); StandIn.Step(); return true; }
+            case "up": { var k = Key(rest); StandIn.ReleaseKey(k); if (hovered && Mouse(k) is var b && b != null) StandInPointer.Up(hovered, b.Value); StandIn.Step(); return true; }
         }
         throw new HostError("unknown command " + cmd);
     }
@@ -152,6 +154,7 @@ public class Host
 
     static int Int(string s) => int.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out var v) ? v : throw new HostError("not a whole number: " + s);
     static float Num(string s) => float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out var v) ? v : throw new HostError("not a number: " + s);
+    static PointerEventData.InputButton? Mouse(KeyCode k) => k == KeyCode.Mouse0 ? PointerEventData.InputButton.Left : k == KeyCode.Mouse1 ? PointerEventData.InputButton.Right : k == KeyCode.Mouse2 ? PointerEventData.InputButton.Middle : null;
     static KeyCode Key(string s) => Enum.TryParse(s, true, out KeyCode k) && !int.TryParse(s, out _) ? k : throw new HostError("no key " + s);
 
     // Every active object with its path from the scene root, depth first in creation order; repeated paths get [n].
@@ -187,10 +190,12 @@ public class Host
 
     static string Strip(string p) => p.EndsWith("]") && p.LastIndexOf('[') > 0 ? p.Substring(0, p.LastIndexOf('[')) : p;
 
+    static string V(Vector2 v) => "(" + v.x.ToString("0.###", CultureInfo.InvariantCulture) + ", " + v.y.ToString("0.###", CultureInfo.InvariantCulture) + ")";
     static void Show()
     {
         var all = Active();
         Console.WriteLine("scene " + SceneManager.GetActiveScene().name);
+        if (Camera.main is Camera cam) Console.WriteLine("camera " + V(cam.transform.position) + " size " + cam.orthographicSize.ToString("0.###", CultureInfo.InvariantCulture));
         foreach (var (p, go) in all)
             if (go.GetComponent<TMP_Text>() is TMP_Text t && !string.IsNullOrEmpty(t.text)) Console.WriteLine(p + ": " + t.text.Replace("\n", "\\n"));
         foreach (var (p, go) in all)
@@ -199,6 +204,7 @@ public class Host
             string sprite = img && img.enabled && img.sprite ? " " + img.sprite.name : "";
             if (go.GetComponent<Button>() is Button b) Console.WriteLine(p + " [button" + (b.interactable ? "]" : ", off]") + sprite);
             else if (sprite != "" && !go.GetComponent<Selectable>()) Console.WriteLine(p + " [image]" + sprite);
+            if (go.GetComponent<SpriteRenderer>() is SpriteRenderer r && r.enabled) Console.WriteLine(p + " [sprite] " + V(go.transform.position) + " size " + V(r.size));
             if (go.GetComponent<Toggle>() is Toggle tg) Console.WriteLine(p + " [toggle] " + (tg.isOn ? "true" : "false"));
             if (go.GetComponent<Slider>() is Slider s) Console.WriteLine(p + " [slider] " + s.value.ToString("0.###", CultureInfo.InvariantCulture));
             if (go.GetComponent<TMP_Dropdown>() is TMP_Dropdown d) Console.WriteLine(p + " [dropdown] " + d.value + (d.value >= 0 && d.value < d.options.Count ? " " + d.options[d.value].text : ""));

@@ -16,10 +16,8 @@ public static partial class MenuScene
         var t = s.transform;
         mmm.titleImage = Img("Logo", t);
         Text("Heading", t, "MUROS");
-        ScreenBtn("Play", t, screen.play);
-        ScreenBtn("Difficulty", t, screen.difficulty);
-        ScreenBtn("Settings", t, screen.settings);
-        Btn("Quit", t, mmm.QuitGame);
+        foreach (var b in new[] { ScreenBtn("Play", t, screen.play), ScreenBtn("Difficulty", t, screen.difficulty), ScreenBtn("Settings", t, screen.settings), Btn("Quit", t, mmm.QuitGame) })
+            Sound(b);
 
         var skins = Node("Skins", t);
         var sel = skins.AddComponent<SkinSelect>();
@@ -63,7 +61,7 @@ public static partial class MenuScene
         var kinds = new[] { ("Campaign", screen.campaign), ("Foreign", screen.foreign), ("Create", screen.create) };
         ps.animators = kinds.Select(k =>
         {
-            var b = Btn(k.Item1, t, () => ps.OnPress((int)k.Item2));
+            var b = Sound(Btn(k.Item1, t, () => ps.OnPress((int)k.Item2)));
             var psb = b.gameObject.AddComponent<PlayScreenButton>();
             psb.screen = ps; psb.type = (int)k.Item2;
             return b.gameObject.AddComponent<Animator>();
@@ -178,7 +176,7 @@ public static partial class MenuScene
         cms.rightArrow = right.gameObject;
         var nb = Btn("New", t, cms.NewStageButton);
         cms.createNew = nb.gameObject.AddComponent<Animator>();
-        cms.mapNameInput = Field("Name", t, _ => cms.OnStageNameSubmit());
+        cms.mapNameInput = Field("NewName", t, _ => cms.OnStageNameSubmit());
 
         var rows = Node("Rows", t);
         var cs = rows.AddComponent<CreateScreen>();
@@ -208,6 +206,7 @@ public static partial class MenuScene
         var go = Node(name, parent);
         var icon = go.AddComponent<T>();
         icon.position = pos;
+        icon.lName = icon.lId = "";
         icon.mmm = mmm;
         icon.sType = stageType.created;
         icon.icon = go.AddComponent<Image>();

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using TMPro;
 using UnityEngine;
-using UnityEngine.Audio;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -14,6 +13,7 @@ public static partial class MenuScene
     static readonly string[] CampaignStages = { "Mossy Keep", "Sky Ruins" };
     const int LevelSlots = 10;
 
+    static AudioClip menuSong;
     static MasterManager mm;
     static MMM mmm;
     static Transform canvas;
@@ -37,7 +37,7 @@ public static partial class MenuScene
         var esGo = Root("EventSystem");
         esGo.AddComponent<EventSystem>();
 
-        var menu = Root("Menu");
+        var menu = Root("Menu", true);
         canvas = menu.transform;
         menu.AddComponent<Canvas>();
         mmm = menu.AddComponent<MMM>();
@@ -46,11 +46,11 @@ public static partial class MenuScene
         menu.AddComponent<DiscordController>();
         mmm.mm = mm;
         mmm.backwards = Assets.Clip("back");
-        mmm.menuSong = Assets.Clip("menu song");
+        mmm.menuSong = menuSong ??= Assets.Clip("menu song");
         mmm.menuTransAnim = Node("Transition", canvas).AddComponent<Animator>();
 
         Assets.Fill(mm);
-        mm.version = "1.0";
+        mm.version = Application.version;
         mm.murosCup = Host.Cup;
         mm.mmm = mmm;
 
@@ -69,9 +69,9 @@ public static partial class MenuScene
     }
 
     // ---- object helpers ----
-    static GameObject Root(string name)
+    static GameObject Root(string name, bool ui = false)
     {
-        var go = new GameObject(name, typeof(RectTransform));
+        var go = ui ? new GameObject(name, typeof(RectTransform)) : new GameObject(name);
         go.SetActive(false);
         return go;
     }
@@ -111,6 +111,16 @@ public static partial class MenuScene
         var b = go.AddComponent<Button>();
         b.image = go.AddComponent<Image>();
         foreach (var c in calls) b.onClick.AddListener(c);
+        return b;
+    }
+
+    static AudioClip enterSound, clickSound;
+    static Button Sound(Button b)
+    {
+        var s = b.gameObject.AddComponent<MenuButtonSound>();
+        s.onEnter = true;
+        s.enterSound = enterSound ??= Assets.Clip("button enter");
+        s.clickSound = clickSound ??= Assets.Clip("button click");
         return b;
     }
 

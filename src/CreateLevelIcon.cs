@@ -95,7 +95,7 @@ public class CreateLevelIcon : MonoBehaviour, IPointerClickHandler, IPointerDown
         {
             // Duplicates are checked against MasterManager.stageToLoad, not StageCreateScreen's
             // stage.
-            StageData currentStage = MasterManager.Instance.stageToLoad;
+            StageData currentStage = StageCreateScreen.Instance.stage;
             bool nameAlreadyExists = false;
             for (int i =0; i < currentStage.levelNames.Length; i++)
             {

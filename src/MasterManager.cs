@@ -313,7 +313,7 @@ public class MasterManager : MonoBehaviour
     {
         // Saving is skipped when the difficulty is unchanged, except for mastermind, which always
         // saves so a new flag count is stored.
-        if (d != currentDifficulty || d == difficulty.mastermind)
+        if (d != currentDifficulty || d == difficulty.custom)
         {
             difficultyData = SaveSystem.SaveDifficulty((int)d, flagCount);
             LoadDifficulty();

@@ -66,6 +66,7 @@ public class StageCreateScreen : MonoBehaviour
     {
         string[] files = System.IO.Directory.GetFiles(SaveSystem.YourStagePath(stage.stageName));
         int amnt = 0;
+        levels.Clear();
         foreach (var file in files)
         {
             var fileName = System.IO.Path.GetFileName(file);

@@ -14,7 +14,6 @@ namespace UnityEngine
         public override string name { get => go.name; set => go.name = value; }
         public string tag { get => go.tag; set => go.tag = value; }
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type t) => go.GetComponent(t);
         public T[] GetComponents<T>() => go.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
@@ -45,7 +44,6 @@ namespace UnityEngine
             return c;
         }
         public void StopCoroutine(Coroutine c) { if (c != null) c.done = true; }
-        public void StopCoroutine(IEnumerator e) { foreach (var c in routines) if (c.stack.Count > 0 && c.stack.ToArray()[^1] == e) c.done = true; }
         public void StopAllCoroutines() { foreach (var c in routines) c.done = true; routines.Clear(); }
     }
 

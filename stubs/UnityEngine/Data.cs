@@ -26,7 +26,7 @@ namespace UnityEngine
             set { dataPath = value; PlayerPrefs.cache = null; }
         }
         public static string streamingAssetsPath => AppContext.BaseDirectory.TrimEnd('/', '\\') + "/StreamingAssets";
-        public static string version = "1.0";
+        public static string version => "1.0";
         public static bool isEditor => false;
         public static void Quit() => StandIn.quit = true;
     }

@@ -34,12 +34,6 @@ namespace UnityEngine
         public WaitForSecondsRealtime(float time) { waitTime = time; }
         public override bool keepWaiting { get { if (until < 0) until = Time.ut + waitTime; if (Time.ut < until - 1e-6) return true; until = -1; return false; } }
     }
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> pred;
-        public WaitUntil(Func<bool> predicate) { pred = predicate; }
-        public override bool keepWaiting => !pred();
-    }
 
     public sealed class Coroutine : YieldInstruction
     {

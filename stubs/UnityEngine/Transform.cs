@@ -76,10 +76,10 @@ namespace UnityEngine
         public void GetWorldCorners(Vector3[] corners)
         {
             var r = rect;
-            corners[0] = TransformPoint(new Vector3(r.xMin, r.yMin));
-            corners[1] = TransformPoint(new Vector3(r.xMin, r.yMax));
-            corners[2] = TransformPoint(new Vector3(r.xMax, r.yMax));
-            corners[3] = TransformPoint(new Vector3(r.xMax, r.yMin));
+            corners[0] = TransformPoint(new Vector3(r.x, r.y));
+            corners[1] = TransformPoint(new Vector3(r.x, r.y + r.height));
+            corners[2] = TransformPoint(new Vector3(r.x + r.width, r.y + r.height));
+            corners[3] = TransformPoint(new Vector3(r.x + r.width, r.y));
         }
     }
 }

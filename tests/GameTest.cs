@@ -1,0 +1,49 @@
+using System;
+using System.IO;
+using Xunit;
+
+// Starts the example host in-process on a fresh data folder and runs its commands, keeping what
+// the host printed (Output) and what the game logged, exceptions included (Log).
+public abstract class GameTest : IDisposable
+{
+    protected readonly string Data = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+    protected string Output => output.ToString();
+    protected string Log => log.ToString();
+    Host host;
+    readonly StringWriter output = new StringWriter(), log = new StringWriter();
+    readonly TextWriter oldOut = Console.Out, oldError = Console.Error;
+    readonly TextReader oldIn = Console.In;
+
+    protected GameTest()
+    {
+        Console.SetOut(output);
+        Console.SetError(log);
+    }
+
+    protected void Start(bool cup = false)
+    {
+        host = Host.Start(Data, cup);
+    }
+
+    // Runs the commands, one a line; returns what they printed. Lines a command reads itself
+    // (the folder picker) come from the same text.
+    protected string Run(string commands)
+    {
+        if (host == null) Start();
+        int from = output.GetStringBuilder().Length;
+        var input = new StringReader(commands);
+        Console.SetIn(input);
+        host.Run(input);
+        return output.ToString().Substring(from);
+    }
+
+    protected string DataFile(string path) => File.ReadAllText(Path.Combine(Data, path));
+
+    public void Dispose()
+    {
+        Console.SetOut(oldOut);
+        Console.SetError(oldError);
+        Console.SetIn(oldIn);
+        Assert.DoesNotContain("Exception", Log);
+    }
+}
