@@ -93,8 +93,8 @@ public class CreateLevelIcon : MonoBehaviour, IPointerClickHandler, IPointerDown
         string input = nameInput.text;
         if (input != "" && input.IndexOfAny(Path.GetInvalidFileNameChars()) < 0)
         {
-            // Duplicates are checked against MasterManager.stageToLoad, not StageCreateScreen's
-            // stage.
+            // Duplicates are checked against StageCreateScreen's stage, which holds the levels
+            // created or renamed on this visit.
             StageData currentStage = StageCreateScreen.Instance.stage;
             bool nameAlreadyExists = false;
             for (int i =0; i < currentStage.levelNames.Length; i++)

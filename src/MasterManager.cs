@@ -311,7 +311,7 @@ public class MasterManager : MonoBehaviour
 
     public void SetDifficulty(difficulty d, int flagCount = 0)
     {
-        // Saving is skipped when the difficulty is unchanged, except for mastermind, which always
+        // Saving is skipped when the difficulty is unchanged, except for custom, which always
         // saves so a new flag count is stored.
         if (d != currentDifficulty || d == difficulty.custom)
         {
