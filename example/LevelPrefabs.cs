@@ -2,14 +2,13 @@ using UnityEngine;
 using TMPro;
 
 // The Element.spawnedObject prefab of each element id (and the text decoration) that GM.LoadLevel
-// instantiates, kept under StandIn.PrefabHolder.
+// instantiates, kept under StandIn.PrefabHolder. Id 0 (spawn point) is not instantiated: null.
 public static class LevelPrefabs
 {
     public static GameObject Make(int id)
     {
         switch (id)
         {
-            case 0: return Spawn();
             case 1: return Wall<Wall>("EdgeWall", new Color(0.3f, 0.3f, 0.35f));
             case 2: return Wall<Wall>("Wall", new Color(0.5f, 0.6f, 0.5f));
             case 3: return Wall<HazardWall>("HazardWall", new Color(0.8f, 0.2f, 0.2f));
@@ -38,13 +37,6 @@ public static class LevelPrefabs
     {
         GameObject go = rect ? new GameObject(name, typeof(RectTransform)) : new GameObject(name);
         go.transform.SetParent(StandIn.PrefabHolder.transform, false);
-        return go;
-    }
-
-    static GameObject Spawn()
-    {
-        GameObject go = Prefab("Spawn");
-        go.AddComponent<SpriteRenderer>();
         return go;
     }
 

@@ -19,12 +19,11 @@ public static class LevelScene
 
         // Player before GM, so Player.Start subscribes to onReset before GM.Start resets the level.
         GameObject pgo = Obj("Player", r);
-        pgo.tag = "Player";
         Player player = pgo.AddComponent<Player>();
         player.rb = pgo.AddComponent<Rigidbody2D>();
         player.rb.gravityScale = 3;
         player.rb.constraints = RigidbodyConstraints2D.FreezeRotation;
-        pgo.AddComponent<BoxCollider2D>().size = new Vector2(1, 1);
+        pgo.AddComponent<BoxCollider2D>();
         player.coll = pgo.AddComponent<CompositeCollider2D>();
         player.sr = pgo.AddComponent<SpriteRenderer>();
         player.bgSr = Obj("Back", pgo.transform).AddComponent<SpriteRenderer>();
@@ -57,26 +56,20 @@ public static class LevelScene
         GameObject ggo = Obj("GM", r);
         GM gm = ggo.AddComponent<GM>();
         gm.spawnPoint = spawn.transform;
-        gm.player = player;
         gm.orbLine = orbLinePrefab;
         gm.orbLineParentSpawn = Obj("OrbLines", r);
         gm.orbLineParentPause = Obj("PauseOrbLines", r);
         gm.orbLineParentPause.SetActive(false);
-        player.gm = gm;
 
         GameObject world = Obj("World", r, true);
         world.AddComponent<Canvas>();
         world.transform.localScale = new Vector3(0.1f, 0.1f, 1);
         gm.worldCan = world.transform;
 
-        // Camera
         GameObject cam = Obj("Camera", r);
         cam.tag = "MainCamera";
         cam.transform.position = new Vector3(0, 0, -10);
-        Camera camera = cam.AddComponent<Camera>();
-        camera.orthographic = true;
-        camera.orthographicSize = 10;
-        cam.AddComponent<AudioListener>();
+        cam.AddComponent<Camera>().orthographicSize = 10;
         CameraFollow follow = cam.AddComponent<CameraFollow>();
         follow.target = pgo.transform;
         follow.offset = new Vector3(0, 0, -10);
@@ -88,7 +81,7 @@ public static class LevelScene
         for (int i = 0; i < pm.layers.Length; i++)
         {
             GameObject layer = Obj("Layer" + i, par.transform);
-            layer.AddComponent<SpriteRenderer>().sortingOrder = -10 + i;
+            layer.AddComponent<SpriteRenderer>();
             pm.layers[i] = layer.AddComponent<Parallax>();
             pm.layers[i].cam = cam.transform;
             pm.layers[i].paralaxEffect = 0.8f - 0.3f * i;
@@ -99,7 +92,6 @@ public static class LevelScene
         GameObject deaths = Obj("Deaths", r);
         DeathManager dm = deaths.AddComponent<DeathManager>();
         dm.player = player;
-        dm.gm = gm;
         dm.tombstones = new GameObject[5];
         for (int i = 0; i < dm.tombstones.Length; i++)
         {
@@ -226,7 +218,6 @@ public static class LevelScene
         e.text = go.AddComponent<TextMeshProUGUI>();
         e.aS = go.AddComponent<AudioSource>();
         e.passiveParticles = Obj("Particles", go.transform).AddComponent<ParticleSystem>();
-        e.particleExplosion = Obj("Explosion", go.transform);
         return e;
     }
 

@@ -15,7 +15,7 @@ public static partial class MenuScene
         mmm.titleScreen = s;
         var t = s.transform;
         mmm.titleImage = Img("Logo", t);
-        Text("Heading", t, "MUROS");
+        Text("Heading", t, "The game");
         foreach (var b in new[] { ScreenBtn("Play", t, screen.play), ScreenBtn("Difficulty", t, screen.difficulty), ScreenBtn("Settings", t, screen.settings), Btn("Quit", t, mmm.QuitGame) })
             Sound(b);
 

@@ -201,6 +201,7 @@ public class StageCreateScreen : MonoBehaviour
         levels.Add(data);
 
         stage = SaveSystem.SaveStageJSON(stage.stageId, stage.stageName, newLevelNames.ToArray(), newLevelIds.ToArray(), stage.highscore, stageType.created, stage.skinId, false, null);
+        CartographyMapsScreen.Instance.UpdateMaps();
 
         return data;
     }
