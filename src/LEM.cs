@@ -445,11 +445,12 @@ public class LEM : MonoBehaviour, IPointerUpHandler
             else
             {
                 // Ctrl+D duplicates every selected wall in place. Adding copies through
-                // OnPreviewItemSelect grows selectedPItems, and the loop reads Count again on
-                // every pass. The clones record no undo entry.
+                // OnPreviewItemSelect grows selectedPItems, so the loop stops at the count it
+                // started with. The clones record no undo entry.
                 if (Input.GetKey(KeyCode.LeftControl) && Input.GetKeyDown(KeyCode.D))
                 {//ctrl + D
-                    for (int i = 0; i < selectedPItems.Count; i++)
+                    int count = selectedPItems.Count;
+                    for (int i = 0; i < count; i++)
                     {
                         GameObject obj = Instantiate(selectedPItems[i].gameObject, selectedPItems[i].transform.position, Quaternion.identity, worldCan);
                         spawnedElements.Add(obj);
