@@ -556,7 +556,7 @@ public class Player : MonoBehaviour
         {
             GameObject ghostFlag = Instantiate(ghostFlagPrefab, flag.transform.position, flag.transform.rotation);
             ghostFlag.GetComponent<GhostFlag>().
-            Initialise(gm.gameActions.ToArray(), gm.savedActions.ToArray(), savedSize, flipXSaved, savedShroomTimer, savedInvulnerableTimer, savedFeatherTimer, (Vector2)spawnPoint.transform.position, gm.timer, gm.shotgunTimer, hasJump, walls);
+            Initialise(gm.gameActions.ToArray(), gm.savedActions.ToArray(), savedSize, flipXSaved, savedShroomTimer, savedInvulnerableTimer, savedFeatherTimer, (Vector2)spawnPoint.transform.position, gm.checkpointTimer, gm.checkpointShotgunTimer, savedHasJump, walls);
             ghostFlags.Add(ghostFlag);
         }
         placedFlagCount += 1;

@@ -95,7 +95,7 @@ namespace UnityEngine
             }
             set => this = Euler(value);
         }
-        static float Norm(float a) { a %= 360; if (a < 0) a += 360; return MathF.Abs(a - 360) < 1e-3f ? 0 : a; }
+        static float Norm(float a) { a %= 360; if (a < 0) a += 360; if (MathF.Abs(a - MathF.Round(a)) < 1e-3f) a = MathF.Round(a); return a == 360 ? 0 : a; }
         public static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
         public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(
             a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,

@@ -1,0 +1,333 @@
+using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
+using System.Text.RegularExpressions;
+using Game.Core.Rendering;
+using UnityEngine;
+using Xunit;
+
+// The level jobs L1-L7 and O1-O2 (JOBS.md), played through the host's commands on the built-in
+// stages, and the rules they rest on. Waits are frame counts on the stand-in's fixed 1/60 s step.
+public class LevelTests : GameTest
+{
+    // Leap: jump through orb 1, drift onto the wall's side for `slide` frames, jump off it to orb 2.
+    static string SolveLeap(int slide = 30) => $"key Space\nwait 5\ndown RightArrow\nwait {slide}\nup RightArrow\ndown LeftArrow\nkey Space\nwait 20\nup LeftArrow\n";
+    const string SolveClimb = "key Space\ndown RightArrow\nwait 35\nup RightArrow\ndown LeftArrow\nkey Space\nwait 35\nup LeftArrow\ndown RightArrow\nkey Space\nwait 30\nup RightArrow\n";
+    const string Skip = "key Space\nwait 2\n"; // Jump on a counting summary shows its end at once
+    // Leap: jump right, flag key once in the air, then three times and a fourth while sliding down the wall's side, each over 2 units below the last.
+    const string AirFlag = "key Space\ndown RightArrow\nwait 10\nkey Mouse0\n";
+    const string WallFlags = "wait 15\nkey Mouse0\nwait 26\nkey Mouse0\nwait 8\nkey Mouse0\n";
+    const string FourthFlag = "wait 6\nkey Mouse0\nup RightArrow\n";
+
+    static Player P => Player.Instance;
+
+    // From the title screen (after choosing a difficulty, if given) opens campaign map `map` and clicks `open` there; returns `show`.
+    string Play(int map, string open = "Levels/Level1", string difficulty = null)
+    {
+        if (difficulty != null) Run($"click Difficulty\nwait 40\nclick {difficulty}\nkey Escape\nwait 40");
+        return Run($"click TitleScreen/Play\nwait 40\nclick PlayScreen/Campaign\nwait 40\nclick Map{map}\nwait 40\nclick {open}\nwait 40\nshow");
+    }
+
+    // Marks levels beaten in their saved files, as finishing them would, so the next levels and maps open.
+    void Beaten(params string[] levels)
+    {
+        Start();
+        foreach (string level in levels)
+        {
+            string file = Path.Combine(Data, "DefaultStages", level + ".murus");
+            var json = JsonNode.Parse(File.ReadAllText(file));
+            json["beaten"] = 1;
+            File.WriteAllText(file, json.ToJsonString());
+        }
+        Start();
+    }
+
+    JsonNode Saved(string file) => JsonNode.Parse(DataFile(file));
+    string Best(string file) => GM.FormatTime(Saved(file)["highscore"].GetValue<float>());
+
+    // The time a "mm:ss:fff" after `label` in shown text stands for, in seconds.
+    static double Clock(string shown, string label)
+    {
+        var m = Regex.Match(shown, label + @": (<[^>]*>)?(\d\d):(\d\d):(\d\d\d)");
+        Assert.True(m.Success, label + " not shown");
+        return int.Parse(m.Groups[2].Value) * 60 + int.Parse(m.Groups[3].Value) + int.Parse(m.Groups[4].Value) / 1000.0;
+    }
+
+    static int Flags() => (P.flag.activeSelf ? 1 : 0) + Object.FindObjectsOfType<GhostFlag>().Length;
+
+    [Fact]
+    public void L1_PlaysALevelFromTheFirstInputToTheSummaryAndSavesTheBest()
+    {
+        string shown = Play(1);
+        foreach (string s in new[] { "Game/Name: Leap", "Game/Orbs: 2", "Text(Clone): Arrows move, Space jumps", "Wall(Clone) [sprite] (4, 1) size (2.5, 8)", "Orb(Clone)[1] [sprite] (0.5, 8.5)" })
+            Assert.Contains(s, shown);
+        Assert.Equal(0, Clock(Run("wait 20\nshow"), "Timer")); // no input yet: the run has not started
+        Assert.Equal(MasterManager.Instance.worlds[0].background, GM.Instance.parallaxManager.layers.Select(l => l.GetComponent<SpriteRenderer>().sprite));
+
+        // A second jump before orb 1 gives one back is refused: the rise keeps slowing.
+        Run("key Space");
+        float rising = P.rb.velocity.y;
+        Run("key Space");
+        Assert.False(P.hasJump);
+        Assert.True(P.rb.velocity.y < rising);
+        Assert.Contains("Game/Orbs: 1", Run("wait 6\nshow"));
+        Assert.True(P.hasJump);
+
+        Run("key R\nwait 2\n" + SolveLeap());
+        shown = Run(Skip + "show");
+        Assert.Contains("Summary/Time: <mspace=16>00:00:916</mspace>", shown);
+        Assert.Contains("Summary/Classic/Best: --:--:---", shown);
+        Assert.Contains("Summary/Continue: Space to continue", shown);
+        Assert.Equal(new[] { 1f, 1f }, GM.Instance.levelSummary.starFills.Take(2).Select(f => f.fillAmount)); // 0.916 s beats 3 and 1.5, not 0.9
+        Assert.True(GM.Instance.levelSummary.starFills[2].fillAmount < 1);
+        Assert.Equal(1, Saved("DefaultStages/Mossy Keep/Leap.murus")["beaten"].GetValue<int>());
+        Assert.Equal("00:00:916", Best("DefaultStages/Mossy Keep/Leap.murus"));
+
+        Assert.Contains("Game/Name: Climb", Run("key Space\nwait 40\nshow"));
+    }
+
+    [Fact]
+    public void L2_HazardKillsGhostWallVanishesAndReturnsMoveableWallGoesBack()
+    {
+        Beaten("Mossy Keep/Leap", "Mossy Keep/Climb");
+        Assert.Contains("Game/Name: Ghost", Play(2));
+        var ghost = Object.FindObjectOfType<GhostWall>();
+        var moveable = Object.FindObjectOfType<MoveableWall>().transform;
+
+        Run("key Space\nwait 5\ndown LeftArrow\nwait 30\nup LeftArrow\ndown RightArrow\nwait 2"); // grab the ghost wall's side, let go
+        Assert.False(ghost.boxColl.enabled);
+        Assert.Equal(Color.clear, ghost.sr.color);
+        Assert.True(moveable.position.y < 5); // falling onto the wall below it
+
+        string shown = Run("wait 31\nup RightArrow\nwait 8\nshow"); // drift into the hazard wall's side
+        Assert.Contains("Game/Orbs: 2", shown);
+        Assert.Equal(Vector3.zero, P.transform.position);
+        Assert.True(ghost.boxColl.enabled);
+        Assert.Equal(ghost.activeColour, ghost.sr.color);
+        Assert.InRange(moveable.position.y, 7.9f, 8f); // back at its start
+
+        // A flag saves the moveable wall's place (still falling): the next reset puts it there, not at its start.
+        Run("key Space\nwait 5\ndown LeftArrow\nwait 28\nkey Mouse0"); // flag on the ghost wall's side
+        float saved = moveable.position.y;
+        Run("up LeftArrow\ndown RightArrow\nwait 33\nup RightArrow\nwait 8"); // into the hazard again
+        Assert.Equal(P.flag.transform.position, P.transform.position);
+        Assert.InRange(saved, 4.5f, 7.5f);
+        Assert.InRange(moveable.position.y, saved - 0.2f, saved + 0.1f);
+    }
+
+    [Fact]
+    public void L3_PickupsResizeAndFlipPotionsAndStarsLastTheirTime()
+    {
+        Beaten("Mossy Keep/Leap", "Mossy Keep/Climb", "Sky Ruins/Ghost", "Sky Ruins/Shrink");
+        Assert.Contains("Game/Name: Shrink", Play(2, "Levels/Level2"));
+        Run("key Space\nwait 10");
+        Assert.Equal(0.5f, P.transform.localScale.x);
+        Run("wait 55"); // falls back through the taken small pickup: nothing
+        Assert.Equal(0.5f, P.transform.localScale.x);
+        Run("key R\nwait 3");
+        Assert.Equal(1f, P.transform.localScale.x);
+        Run("key Space\nwait 20\nkey Space\nwait 15"); // small again (0.5), then large (doubles) and the star
+        Assert.Equal(1f, P.transform.localScale.x);
+        Assert.True(P.isInvulnerable);
+
+        Run("key Escape\nwait 3\nkey Space\nwait 80\nclick Levels/Level3\nwait 40"); // leave through the pause screen, open Flip
+        var wall = Object.FindObjectOfType<Wall>().transform;
+        string shown = Run("key Space\nwait 12\ndown LeftArrow\nwait 20\nshow"); // feather, invincible, then gravity
+        Assert.Contains("Potions/FeatherBar [slider]", shown);
+        Assert.Contains("Potions/StarBar [slider]", shown);
+        Assert.Equal(1.5f, P.rb.gravityScale);
+        Assert.True(Physics2D.gravity.y > 0);
+        Assert.Equal(180, wall.eulerAngles.z, 0.01f);
+
+        // It falls up onto the top edge, which would kill; the feather ends first, then the invincibility.
+        shown = Run("wait 277\nshow");
+        Assert.Equal(3f, P.rb.gravityScale);
+        Assert.DoesNotContain("FeatherBar", shown);
+        Assert.Contains("Potions/StarBar [slider]", shown);
+        Assert.Equal(0, P.tombCount);
+        shown = Run("wait 5\nshow");
+        Assert.Equal(1, P.tombCount);
+        Assert.DoesNotContain("StarBar", shown);
+        Assert.True(Physics2D.gravity.y < 0);
+        Assert.Equal(0, wall.eulerAngles.z, 0.01f);
+    }
+
+    [Fact]
+    public void L4_FlagsOnWallsUpToTheCountDeathReturnsToThemPickupGoesBackSlowKeySlowsTime()
+    {
+        Play(1, difficulty: "Apprentice");
+        Run(AirFlag);
+        Assert.Equal(0, Flags());
+        double flagTime = Clock(Run(WallFlags + "show"), "Timer");
+        float lastFlag = GM.Instance.checkpointTimer;
+        Vector3 flag = P.flag.transform.position;
+        Run(FourthFlag);
+        Assert.Equal(3, Flags()); // apprentice: three, the fourth refused
+
+        string shown = Run("wait 20\nshow"); // slides off, lands on the bottom edge: back at the last flag with its time
+        Assert.Equal(flag, P.transform.position);
+        Assert.Equal(flagTime, Clock(shown, "Timer"), 0.04);
+        Assert.Equal(flagTime, GM.Instance.timer, 0.04); // the level time too, which the best is taken from
+
+        Run("key Mouse0\nwait 50"); // picked up next to it; the next death goes back to the flag before
+        Assert.Equal(2, Flags());
+        Assert.Equal(P.flag.transform.position, P.transform.position);
+        Assert.InRange(P.transform.position.y, 1.9f, 2.4f);
+        Assert.Equal(lastFlag - 10 / 60f, GM.Instance.checkpointTimer, 3); // and to its own time, placed 10 frames earlier
+
+        Run("down Mouse1\nwait 10");
+        Assert.Equal(0.5f, Time.timeScale);
+        Run("up Mouse1\nwait 2");
+        Assert.Equal(1f, Time.timeScale);
+    }
+
+    [Fact]
+    public void L5_PauseStopsTheTimerRestartResetsAndJumpLeavesForTheMenu()
+    {
+        Play(1);
+        string shown = Run("key Space\nwait 20\nkey Escape\nshow");
+        Assert.Contains("Paused/Title: Paused", shown);
+        Assert.Contains("Paused/Exit: Space to Exit", shown);
+        double paused = Clock(shown, "Timer");
+        Assert.Equal(paused, Clock(Run("wait 30\nshow"), "Timer"));
+        Assert.True(Clock(Run("key Escape\nwait 10\nshow"), "Timer") > paused);
+
+        shown = Run("key R\nwait 3\nshow");
+        Assert.Contains("Timer: <mspace=10>00:00:000", shown);
+        Assert.Contains("Game/Orbs: 2", shown);
+        Assert.Equal(Vector3.zero, P.transform.position);
+
+        Assert.StartsWith("scene MenuScene", Run("key Escape\nwait 3\nkey Space\nwait 40\nshow"));
+    }
+
+    [Fact]
+    public void L6_SeriesAddsTimesListsEveryLevelSavesTheStageBestAndUnlocksItsSkin()
+    {
+        Play(1, "StageScreen/Play");
+        Assert.Contains("Summary/Series/SeriesBest: --:--:---", Run(SolveLeap() + Skip + "show"));
+        Assert.Contains("Game/Timer: <mspace=10>00:00:916", Run("key Space\nwait 40\nshow")); // Climb goes on from Leap's time
+
+        string shown = Run(SolveClimb + Skip + Skip + Skip + "show");
+        Assert.Contains("SeriesSummary/Time: <mspace=16>00:02:599", shown);
+        Assert.Contains("SeriesSummary/Row0/Name: Leap", shown);
+        Assert.Contains("SeriesSummary/Row1/Name: Climb", shown);
+        Assert.DoesNotContain("Row2", shown);
+        Assert.Equal("00:02:599", Best("DefaultStages/Mossy Keep/Mossy Keep.muros"));
+        Assert.Contains(1, Saved("account.murus")["unlockedPlayerSkins"].AsArray().Select(n => n.GetValue<int>()));
+
+        Assert.StartsWith("scene MenuScene", Run("key Space\nwait 40\nshow"));
+    }
+
+    [Fact]
+    public void L7_PlayTestFromTheEditorReturnsToTheEditorFromTheEndAndPauseScreens()
+    {
+        Run("click TitleScreen/Play\nwait 40\nclick PlayScreen/Create\nwait 40\nclick New\ntype NewName Test\nwait 40\nclick Slot1\ntype Slot1/LevelName One\nclick Slot1\nwait 40");
+        Run("click Toolbar/Orb\nmouse 0 3\nclick Blank");
+        Assert.Contains("Game/Name: One", Run("click UI/Play\nwait 40\nshow"));
+        Assert.Contains("Summary/Time", Run("key Space\nwait 20\nshow"));
+        Assert.Equal(1, Saved("YourStages/Test/One.murus")["beaten"].GetValue<int>());
+        Assert.StartsWith("scene LevelEditor", Run("key Space\nwait 40\nshow"));
+        Assert.StartsWith("scene LevelEditor", Run("click UI/Play\nwait 40\nkey Escape\nkey Space\nwait 40\nshow"));
+    }
+
+    [Fact]
+    public void O1_DiscordActivityIsSetAndCallbacksArePumpedEachFrame()
+    {
+        Start();
+        var discord = Object.FindObjectOfType<DiscordController>().discord;
+        var activity = discord.GetActivityManager().Activity;
+        Assert.Equal(("Release coming soon", "Developing", "gameicon"), (activity.Details, activity.State, activity.Assets.LargeImage));
+        bool ran = false;
+        discord.GetActivityManager().UpdateActivity(activity, r => ran = true);
+        Run("wait 1");
+        Assert.True(ran);
+    }
+
+    [Fact]
+    public void O2_CameraFollowsAndSnapsParallaxMovesAndTilesOrbLinesPointAtTheOrbsLeft()
+    {
+        Play(1);
+        var spawnLines = GM.Instance.orbLineParentSpawn.GetComponentsInChildren<MultiLineRenderer2D>();
+        Assert.Equal(new[] { new Vector2(0, 3), new Vector2(0.5f, 8.5f) }, spawnLines.Select(l => l.Points[1]));
+        Assert.All(spawnLines, l => Assert.Equal(Vector2.zero, l.Points[0]));
+
+        Run("key Space\nwait 20\nkey Escape"); // jump through orb 1, pause
+        Transform cam = Camera.main.transform;
+        Assert.False(GM.Instance.orbLineParentSpawn.activeSelf);
+        var pauseLine = GM.Instance.orbLineParentPause.GetComponentsInChildren<MultiLineRenderer2D>().Single();
+        Assert.Equal((Vector2)P.transform.position, pauseLine.Points[0]);
+        Assert.Equal(new Vector2(0.5f, 8.5f), pauseLine.Points[1]);
+        Assert.InRange(cam.position.y, 1, P.transform.position.y - 1); // follows, lagging behind
+
+        // Each layer moves by its share of the camera's move, shifted by whole sprite heights once outrun.
+        float[] shifts = GM.Instance.parallaxManager.layers.Select(l => l.transform.position.y - cam.position.y * l.paralaxEffect).ToArray();
+        Assert.All(shifts, s => Assert.Equal(Mathf.Round(s), s, 0.001f));
+        Assert.Equal(0, shifts[0], 0.001f);
+        Assert.Equal(1, shifts[2], 0.001f);
+
+        // After the fall and death the player waits at the spawn; the camera closes the gap much faster with the snap key.
+        Run("key Escape\nwait 70");
+        float Gap() => new Vector2(cam.position.x, cam.position.y).magnitude;
+        float gap0 = Gap();
+        Run("wait 4");
+        float gap1 = Gap();
+        Run("down LeftShift\nwait 3");
+        float gap2 = Gap();
+        Assert.True(gap0 > 1);
+        Assert.True(gap2 / gap1 < gap1 / gap0 / 2, $"{gap0} {gap1} {gap2}");
+    }
+
+    // Touching a wall's side gives the jump back and does no harm; landing on its top kills.
+    [Fact]
+    public void Walls_SideContactGivesTheJumpBackTopLandingKills()
+    {
+        Play(1);
+        Run("key Space\nwait 8\nkey Space"); // orb 1 gave a jump back; now it is used
+        Assert.False(P.hasJump);
+        Run("wait 45\ndown RightArrow\nwait 28"); // falling onto the wall's side
+        Assert.True(P.hasJump);
+        Assert.Single(P.walls);
+        Assert.Equal(0, P.tombCount);
+
+        // Restart; jump, orb 1, jump again while drifting right: lands on the wall's top.
+        string shown = Run("up RightArrow\nwait 25\nkey R\nwait 2\nkey Space\nwait 8\nkey Space\ndown RightArrow\nwait 50\nup RightArrow\nshow");
+        Assert.Matches(@"Wall\(Clone\)/Tomb\d \[sprite\] \([\d.]+, 5\)", shown);
+        Assert.Contains("Game/Orbs: 2", shown);
+    }
+
+    // Apprentice's three flags are checked in L4; mage allows one, custom the count typed.
+    [Theory]
+    [InlineData("Mage", 1)]
+    [InlineData("Custom\ntype FlagCount 2", 2)]
+    public void Flags_CountFollowsTheDifficulty(string difficulty, int count)
+    {
+        Play(1, difficulty: difficulty);
+        Run(AirFlag + WallFlags + FourthFlag);
+        Assert.Equal(count, Flags());
+    }
+
+    // The level file keeps the best time: a faster run replaces it ("New best!"), a slower one keeps it.
+    [Fact]
+    public void Highscore_IsSavedOnlyWhenBetter()
+    {
+        const string leap = "DefaultStages/Mossy Keep/Leap.murus";
+        Play(1);
+        string Finish(int slide)
+        {
+            string shown = Run(SolveLeap(slide) + Skip + "show");
+            Run("key Escape\nwait 80\nclick Levels/Level1\nwait 40");
+            return shown;
+        }
+        Finish(38);
+        Assert.Equal("00:01:133", Best(leap));
+        string shown = Finish(30);
+        Assert.Contains("NewBest/Text: New best!", shown);
+        Assert.Contains("Difference: -00:00:216", shown);
+        Assert.Equal("00:00:916", Best(leap));
+        shown = Finish(38);
+        Assert.DoesNotContain("New best!", shown);
+        Assert.Contains("Difference: +00:00:216", shown);
+        Assert.Contains("Classic/Best: 00:00:916", shown);
+        Assert.Equal("00:00:916", Best(leap));
+    }
+}
