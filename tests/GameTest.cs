@@ -44,6 +44,7 @@ public abstract class GameTest : IDisposable
         Console.SetOut(oldOut);
         Console.SetError(oldError);
         Console.SetIn(oldIn);
+        if (Directory.Exists(Data)) Directory.Delete(Data, true);
         Assert.DoesNotContain("Exception", Log);
     }
 }

@@ -5,7 +5,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public class SaveSystemTests
+public class SaveSystemTests : IDisposable
 {
     public SaveSystemTests()
     {
@@ -15,6 +15,8 @@ public class SaveSystemTests
         SaveSystem.GenerateImportedStageFolder();
         SaveSystem.GenerateBuiltInStageFolder();
     }
+
+    public void Dispose() => Directory.Delete(Application.persistentDataPath, true);
 
     [Theory]
     [InlineData(stageType.created, "YourStages")]
