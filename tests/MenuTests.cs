@@ -199,8 +199,8 @@ public class MenuTests : GameTest
         Run("type Slot2/LevelName Second");
         Assert.Equal("[\"First\",\"Second\"]", Json("YourStages/Works/Works.muros", "levelNames"));
 
-        Start(); // the map icons keep the stage as it was when listed (reported), so reopen after a restart
-        Open("Play", "Create", "Grid/YourMap(Clone)");
+        Run("key Escape\nwait 40"); // back to the list, whose icon holds the levels just made
+        Open("Grid/YourMap(Clone)");
         Run("click Slot1 right\ntype Slot1/LevelName Second");
         Assert.True(File.Exists(Path.Combine(Data, "YourStages/Works/First.murus")));
         Run("type Slot1/LevelName Renamed\nclick Title\ntype Rename Works(2)");
