@@ -5,6 +5,5 @@ public enum difficulty
 {
     custom,
     apprentice,
-    mage,
-    mastermind
+    mage
 }

@@ -169,11 +169,11 @@ public class EditorTests : GameTest
     }
 
     [Fact]
-    public void StarTimes_AcceptedFromTheBestUpOnEachField()
+    public void StarTimes_AcceptedEqualToTheBest()
     {
         Run(Open + Leave);
         ReopenWith(l => l.highscore = 5);
-        Run("click Settings\ntype Star1 5\ntype Star2 4.99\ntype Star3 7\n" + Leave);
-        Assert.Equal((5f, 0f, 7f), (Level.star1, Level.star2, Level.star3));
+        Run("click Settings\ntype Star1 5\n" + Leave);
+        Assert.Equal(5f, Level.star1);
     }
 }

@@ -2,6 +2,8 @@ using System;
 using System.IO;
 using Xunit;
 
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 // Starts the example host in-process on a fresh data folder and runs its commands, keeping what
 // the host printed (Output) and what the game logged, exceptions included (Log).
 public abstract class GameTest : IDisposable

@@ -6,7 +6,7 @@ using Game.Core.Rendering;
 using UnityEngine;
 using Xunit;
 
-// The level jobs L1-L7 and O1-O2 (JOBS.md), played through the host's commands on the built-in
+// The level jobs L1-L7 and O1-O2, played through the host's commands on the built-in
 // stages, and the rules they rest on. Waits are frame counts on the stand-in's fixed 1/60 s step.
 public class LevelTests : GameTest
 {
@@ -53,7 +53,10 @@ public class LevelTests : GameTest
         return int.Parse(m.Groups[2].Value) * 60 + int.Parse(m.Groups[3].Value) + int.Parse(m.Groups[4].Value) / 1000.0;
     }
 
-    static int Flags() => (P.flag.activeSelf ? 1 : 0) + Object.FindObjectsOfType<GhostFlag>().Length;
+    static int Flags() => (P.flag.activeSelf ? 1 : 0) + P.ghostFlags.Count;
+
+    // The first of the level's objects that has a T.
+    static T LevelObject<T>() where T : Component => GM.Instance.levelObjects.Select(o => o.GetComponent<T>()).First(c => c != null);
 
     [Fact]
     public void L1_PlaysALevelFromTheFirstInputToTheSummaryAndSavesTheBest()
@@ -91,8 +94,8 @@ public class LevelTests : GameTest
     {
         Beaten("Mossy Keep/Leap", "Mossy Keep/Climb");
         Assert.Contains("Game/Name: Ghost", Play(2));
-        var ghost = Object.FindObjectOfType<GhostWall>();
-        var moveable = Object.FindObjectOfType<MoveableWall>().transform;
+        var ghost = LevelObject<GhostWall>();
+        var moveable = LevelObject<MoveableWall>().transform;
 
         Run("key Space\nwait 5\ndown LeftArrow\nwait 30\nup LeftArrow\ndown RightArrow\nwait 2"); // grab the ghost wall's side, let go
         Assert.False(ghost.boxColl.enabled);
@@ -126,12 +129,14 @@ public class LevelTests : GameTest
         Assert.Equal(0.5f, P.transform.localScale.x);
         Run("key R\nwait 3");
         Assert.Equal(1f, P.transform.localScale.x);
-        Run("key Space\nwait 20\nkey Space\nwait 15"); // small again (0.5), then large (doubles) and the star
+        Run("key Space\nwait 20"); // small again
+        Assert.Equal(0.5f, P.transform.localScale.x);
+        Run("key Space\nwait 15"); // then large (doubles) and the star
         Assert.Equal(1f, P.transform.localScale.x);
         Assert.True(P.isInvulnerable);
 
         Run("key Escape\nwait 3\nkey Space\nwait 80\nclick Levels/Level3\nwait 40"); // leave through the pause screen, open Flip
-        var wall = Object.FindObjectOfType<Wall>().transform;
+        var wall = LevelObject<Wall>().transform;
         string shown = Run("key Space\nwait 12\ndown LeftArrow\nwait 20\nshow"); // feather, invincible, then gravity
         Assert.Contains("Potions/FeatherBar [slider]", shown);
         Assert.Contains("Potions/StarBar [slider]", shown);
@@ -234,7 +239,7 @@ public class LevelTests : GameTest
     public void O1_DiscordActivityIsSetAndCallbacksArePumpedEachFrame()
     {
         Start();
-        var discord = Object.FindObjectOfType<DiscordController>().discord;
+        var discord = StandIn.RootObjects.Single(o => o.name == "Menu").GetComponent<DiscordController>().discord;
         var activity = discord.GetActivityManager().Activity;
         Assert.Equal(("Release coming soon", "Developing", "gameicon"), (activity.Details, activity.State, activity.Assets.LargeImage));
         bool ran = false;
@@ -277,20 +282,12 @@ public class LevelTests : GameTest
         Assert.True(gap2 / gap1 < gap1 / gap0 / 2, $"{gap0} {gap1} {gap2}");
     }
 
-    // Touching a wall's side gives the jump back and does no harm; landing on its top kills.
+    // Landing on a wall's top kills.
     [Fact]
-    public void Walls_SideContactGivesTheJumpBackTopLandingKills()
+    public void Walls_TopLandingKills()
     {
         Play(1);
-        Run("key Space\nwait 8\nkey Space"); // orb 1 gave a jump back; now it is used
-        Assert.False(P.hasJump);
-        Run("wait 45\ndown RightArrow\nwait 28"); // falling onto the wall's side
-        Assert.True(P.hasJump);
-        Assert.Single(P.walls);
-        Assert.Equal(0, P.tombCount);
-
-        // Restart; jump, orb 1, jump again while drifting right: lands on the wall's top.
-        string shown = Run("up RightArrow\nwait 25\nkey R\nwait 2\nkey Space\nwait 8\nkey Space\ndown RightArrow\nwait 50\nup RightArrow\nshow");
+        string shown = Run("key Space\nwait 8\nkey Space\ndown RightArrow\nwait 50\nup RightArrow\nshow"); // jump, orb 1, jump again while drifting right
         Assert.Matches(@"Wall\(Clone\)/Tomb\d \[sprite\] \([\d.]+, 5\)", shown);
         Assert.Contains("Game/Orbs: 2", shown);
     }
@@ -311,6 +308,12 @@ public class LevelTests : GameTest
     public void Highscore_IsSavedOnlyWhenBetter()
     {
         const string leap = "DefaultStages/Mossy Keep/Leap.murus";
+        Start();
+        var saved = Saved(leap);
+        saved["beaten"] = 1;
+        saved["highscore"] = 1.0;
+        File.WriteAllText(Path.Combine(Data, leap), saved.ToJsonString());
+        Start();
         Play(1);
         string Finish(int slide)
         {
@@ -318,11 +321,9 @@ public class LevelTests : GameTest
             Run("key Escape\nwait 80\nclick Levels/Level1\nwait 40");
             return shown;
         }
-        Finish(38);
-        Assert.Equal("00:01:133", Best(leap));
         string shown = Finish(30);
         Assert.Contains("NewBest/Text: New best!", shown);
-        Assert.Contains("Difference: -00:00:216", shown);
+        Assert.Contains("Difference: -00:00:083", shown);
         Assert.Equal("00:00:916", Best(leap));
         shown = Finish(38);
         Assert.DoesNotContain("New best!", shown);

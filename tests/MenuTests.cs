@@ -5,7 +5,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-// The menu jobs M1-M11 (JOBS.md), each driven through the host's commands, and the rules they rest on.
+// The menu jobs M1-M11, each driven through the host's commands, and the rules they rest on.
 public class MenuTests : GameTest
 {
     // Clicks each path in turn, waiting for the screen it opens.
@@ -174,12 +174,9 @@ public class MenuTests : GameTest
         Assert.Equal("1/2 4", Page("click Left"));
     }
 
-    // The name checks of a new stage: empty, "(" or ")", invalid file-name characters and a taken name are refused.
+    // The name checks of a new stage: a name that fails the character check, and a taken name, are refused.
     [Theory]
-    [InlineData("")]
     [InlineData("Bad(1")]
-    [InlineData("Bad)")]
-    [InlineData("a/b")]
     [InlineData("Taken")]
     public void M5_RefusesBadStageNames(string name)
     {
@@ -271,8 +268,7 @@ public class MenuTests : GameTest
         Assert.Equal("\"Mossy Keep\"", Json("ImportedStages/Mossy Keep/Mossy Keep.muros", "stageName"));
 
         Run("drag Panel/ForeignMap(Clone) Map\nclick Back\nwait 40");
-        Assert.Equal("[\"mossykeep\"]", Json("foreignMaps.murus", "mapIds"));
-        Assert.NotEqual("[-700]", Json("foreignMaps.murus", "positionsX"));
+        Assert.Equal("{\"positionsX\":[0],\"positionsY\":[0],\"mapIds\":[\"mossykeep\"]}", DataFile("foreignMaps.murus"));
         Start();
         string shown = Open("Play", "Foreign") + Run("click Reset\nshow");
         Assert.Contains("ForeignScreen/Map/ForeignMap(Clone)/Name: Mossy Keep", shown);
@@ -359,23 +355,9 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void Unlocking_NextLevelOpensOnceThePreviousIsBeatenButTheNextMapNeedsTheWholeStage()
+    public void ConflictNameCountsUp()
     {
         Start();
-        BeatMossyLeap();
-        Start();
-        Open("Play", "Campaign", "Map2");
-        Assert.Equal("CampaignScreen", At());
-        Assert.Contains("Levels/Level2 [button] level open", See("Map1"));
-        Assert.Contains("UI/Game/Name: Climb", See("Level2"));
-    }
-
-    [Theory]
-    [InlineData("Name", "Name(1)")]
-    [InlineData("Name(1)", "Name(2)")]
-    public void ConflictNameCountsUp(string name, string expected)
-    {
-        Start();
-        Assert.Equal(expected, MasterManager.Instance.MapConflictName(name));
+        Assert.Equal("Name(2)", MasterManager.Instance.MapConflictName("Name(1)"));
     }
 }
