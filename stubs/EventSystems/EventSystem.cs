@@ -1,6 +1,5 @@
 // Stand-in for Unity's EventSystem (UnityEngine.EventSystems): holds the selection; the last enabled one is
-// current, and with none in the scene a lazily made instance (on no object) is. IsPointerOverGameObject is true in the frame after a StandInPointer call
-// reached a handler, and while the pointer was last sent (StandInPointer.Enter) to an object not yet exited.
+// current, and with none in the scene a lazily made instance (on no object) is.
 namespace UnityEngine.EventSystems
 {
     public class EventSystem : MonoBehaviour
@@ -10,10 +9,7 @@ namespace UnityEngine.EventSystems
         void OnEnable() => instance = this;
 
         GameObject selected;
-        internal GameObject over;
-        internal int hitFrame = -10;
         public GameObject currentSelectedGameObject => selected;
-        public bool IsPointerOverGameObject() => over != null || Time.frameCount <= hitFrame + 1;
 
         // Like Unity: the old selection gets OnDeselect, then the new one OnSelect (handlers on that object only).
         public void SetSelectedGameObject(GameObject go)

@@ -1,4 +1,4 @@
-// Stand-in for Unity's BaseEventData, PointerEventData and RaycastResult (UnityEngine.EventSystems): plain data.
+// Stand-in for Unity's BaseEventData and PointerEventData (UnityEngine.EventSystems): plain data.
 namespace UnityEngine.EventSystems
 {
     public class BaseEventData
@@ -14,10 +14,7 @@ namespace UnityEngine.EventSystems
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
         public InputButton button;
         public Vector2 position;
-        public GameObject pointerEnter, pointerDrag;
-        public RaycastResult pointerCurrentRaycast;
+        public GameObject pointerDrag;
         public bool dragging;
     }
-
-    public struct RaycastResult { public GameObject gameObject; }
 }

@@ -13,8 +13,8 @@ namespace UnityEngine.EventSystems
         public static bool Down(GameObject go, PointerEventData.InputButton b) { PressSelect(go); return Send<IPointerDownHandler>(go, Data(go, b), (h, e) => h.OnPointerDown(e)); }
         public static bool Up(GameObject go, PointerEventData.InputButton b) => Send<IPointerUpHandler>(go, Data(go, b), (h, e) => h.OnPointerUp(e));
         public static bool Click(GameObject go, PointerEventData.InputButton b) => Send<IPointerClickHandler>(go, Data(go, b), (h, e) => h.OnPointerClick(e));
-        public static bool Enter(GameObject go) { if (go) EventSystem.current.over = go; return Send<IPointerEnterHandler>(go, Data(go, 0), (h, e) => h.OnPointerEnter(e)); }
-        public static bool Exit(GameObject go) { if (go == EventSystem.current.over) EventSystem.current.over = null; return Send<IPointerExitHandler>(go, Data(go, 0), (h, e) => h.OnPointerExit(e)); }
+        public static bool Enter(GameObject go) => Send<IPointerEnterHandler>(go, Data(go, 0), (h, e) => h.OnPointerEnter(e));
+        public static bool Exit(GameObject go) => Send<IPointerExitHandler>(go, Data(go, 0), (h, e) => h.OnPointerExit(e));
 
         // Like Unity, a drag needs an IDragHandler on the source or a parent (pointerDrag); as a drag starts with a
         // press, the pressed Selectable (if any) is selected first, so a drop can read eventData.selectedObject.
@@ -52,7 +52,6 @@ namespace UnityEngine.EventSystems
         {
             var h = go && go.activeInHierarchy ? Find<T>(go) : null;
             if (h == null) return false;
-            EventSystem.current.hitFrame = Time.frameCount;
             Each<T>(h, x => f(x, e));
             return true;
         }
@@ -73,8 +72,6 @@ namespace UnityEngine.EventSystems
 
         static void Hit(GameObject go, PointerEventData e)
         {
-            e.pointerEnter = go;
-            e.pointerCurrentRaycast = new RaycastResult { gameObject = go };
             if (!go) return;
             Vector3 p = go.transform.position;
             e.position = go.transform is RectTransform || Camera.main == null ? p : Camera.main.WorldToScreenPoint(p);

@@ -1,12 +1,8 @@
-// Stand-in for Unity's AudioMixer (UnityEngine.Audio): exposed parameters kept in a dictionary; no sound.
-using System.Collections.Generic;
-
+// Stand-in for Unity's AudioMixer (UnityEngine.Audio): SetFloat accepts any exposed parameter; no sound.
 namespace UnityEngine.Audio
 {
     public class AudioMixer : ScriptableObject
     {
-        readonly Dictionary<string, float> values = new Dictionary<string, float>();
-        public bool SetFloat(string name, float value) { values[name] = value; return true; }
-        public bool GetFloat(string name, out float value) => values.TryGetValue(name, out value);
+        public bool SetFloat(string name, float value) => true;
     }
 }

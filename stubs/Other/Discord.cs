@@ -6,19 +6,18 @@ using System.Collections.Generic;
 namespace Discord
 {
     public enum Result { Ok }
-    public enum CreateFlags { Default = 0, NoRequireDiscord = 1 }
+    public enum CreateFlags { Default = 0 }
 
     public struct ActivityAssets { public string LargeImage; }
     public struct Activity { public string State, Details; public ActivityAssets Assets; }
 
-    public class Discord : IDisposable
+    public class Discord
     {
         internal readonly Queue<Action> callbacks = new Queue<Action>();
         readonly ActivityManager activities;
         public Discord(long clientId, UInt64 flags) { activities = new ActivityManager(this); }
         public ActivityManager GetActivityManager() => activities;
         public void RunCallbacks() { for (int n = callbacks.Count; n > 0; n--) callbacks.Dequeue()(); }
-        public void Dispose() => callbacks.Clear();
     }
 
     public class ActivityManager

@@ -8,7 +8,6 @@ namespace Game.Core.Rendering
     {
         public List<Vector2> Points = new List<Vector2> { Vector2.zero, Vector2.zero };
         public Camera CurrentCamera;
-        public List<Vector2> AppliedPoints { get; private set; } = new List<Vector2>();
-        public void ApplyPointPositionChanges() => AppliedPoints = new List<Vector2>(Points);
+        public void ApplyPointPositionChanges() { }
     }
 }

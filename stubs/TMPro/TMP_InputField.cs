@@ -12,20 +12,17 @@ namespace TMPro
         public class SelectionEvent : UnityEvent<string> { }
         public OnChangeEvent onValueChanged = new OnChangeEvent();
         public SubmitEvent onEndEdit = new SubmitEvent(), onSubmit = new SubmitEvent();
-        public SelectionEvent onSelect = new SelectionEvent(), onDeselect = new SelectionEvent();
-        public int characterLimit;
+        public SelectionEvent onSelect = new SelectionEvent();
         [UnityEngine.SerializeField] string m_Text = "";
         public bool isFocused { get; private set; }
 
-        public string text { get => m_Text; set => SetText(value, true); }
-        public void SetTextWithoutNotify(string input) => SetText(input, false);
-        void SetText(string value, bool notify)
+        public string text { get => m_Text; set => SetText(value); }
+        void SetText(string value)
         {
             value ??= "";
-            if (characterLimit > 0 && value.Length > characterLimit) value = value.Substring(0, characterLimit);
             if (value == m_Text) return;
             m_Text = value;
-            if (notify) onValueChanged.Invoke(value);
+            onValueChanged.Invoke(value);
         }
 
         public void ActivateInputField() { if (IsInteractable()) isFocused = true; }
@@ -37,6 +34,6 @@ namespace TMPro
         }
         public override void Select() { base.Select(); ActivateInputField(); }
         public override void OnSelect(BaseEventData eventData) { onSelect.Invoke(m_Text); ActivateInputField(); }
-        public override void OnDeselect(BaseEventData eventData) { DeactivateInputField(); onDeselect.Invoke(m_Text); }
+        public override void OnDeselect(BaseEventData eventData) => DeactivateInputField();
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity UI's Slider (UnityEngine.UI): value clamped to minValue..maxValue (rounded with wholeNumbers);
+// Stand-in for Unity UI's Slider (UnityEngine.UI): value clamped to minValue..maxValue;
 // setting it fires onValueChanged only on a change.
 using UnityEngine.Events;
 
@@ -9,17 +9,14 @@ namespace UnityEngine.UI
         public class SliderEvent : UnityEvent<float> { }
         public SliderEvent onValueChanged = new SliderEvent();
         public float minValue = 0, maxValue = 1;
-        public bool wholeNumbers;
         [SerializeField] float m_Value;
-        public float value { get => m_Value; set => Set(value, true); }
-        public void SetValueWithoutNotify(float input) => Set(input, false);
-        void Set(float input, bool notify)
+        public float value { get => m_Value; set => Set(value); }
+        void Set(float input)
         {
             float v = Mathf.Clamp(input, minValue, maxValue);
-            if (wholeNumbers) v = Mathf.Round(v);
             if (v == m_Value) return;
             m_Value = v;
-            if (notify) onValueChanged.Invoke(v);
+            onValueChanged.Invoke(v);
         }
     }
 }

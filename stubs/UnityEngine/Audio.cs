@@ -1,6 +1,4 @@
 // Stand-in for the Unity engine's audio components (UnityEngine): AudioSource, AudioClip, AudioListener, AudioLowPassFilter; plain state, no sound.
-using System.Collections.Generic;
-
 namespace UnityEngine
 {
     public class AudioClip : Object
@@ -16,11 +14,10 @@ namespace UnityEngine
         public float volume = 1f, pitch = 1f, time;
         public bool mute, loop;
         bool playing;
-        public readonly List<AudioClip> oneShots = new List<AudioClip>();
         public bool isPlaying => playing;
         public void Play() { playing = clip != null; time = 0; }
-        public void PlayOneShot(AudioClip c) => oneShots.Add(c);
-        public void PlayOneShot(AudioClip c, float volumeScale) => oneShots.Add(c);
+        public void PlayOneShot(AudioClip c) { }
+        public void PlayOneShot(AudioClip c, float volumeScale) { }
         public void Stop() { playing = false; time = 0; }
         public void Pause() => playing = false;
     }

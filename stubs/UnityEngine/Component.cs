@@ -43,7 +43,6 @@ namespace UnityEngine
             c.Step();
             return c;
         }
-        public void StopCoroutine(Coroutine c) { if (c != null) c.done = true; }
         public void StopAllCoroutines() { foreach (var c in routines) c.done = true; routines.Clear(); }
     }
 

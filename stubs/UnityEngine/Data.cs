@@ -13,7 +13,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Console.Error.WriteLine(message);
-        public static void LogWarning(object message) => Console.Error.WriteLine("Warning: " + message);
         public static void LogError(object message) => Console.Error.WriteLine("Error: " + message);
     }
 
@@ -27,7 +26,6 @@ namespace UnityEngine
         }
         public static string streamingAssetsPath => AppContext.BaseDirectory.TrimEnd('/', '\\') + "/StreamingAssets";
         public static string version => "1.0";
-        public static bool isEditor => false;
         public static void Quit() => StandIn.quit = true;
     }
 
@@ -62,8 +60,6 @@ namespace UnityEngine
         public static int GetInt(string key, int defaultValue = 0) => Prefs.TryGetValue(key, out var e) && e.ValueKind == JsonValueKind.Number && e.TryGetInt32(out var i) ? i : defaultValue;
         public static float GetFloat(string key, float defaultValue = 0f) => Prefs.TryGetValue(key, out var e) && e.ValueKind == JsonValueKind.Number ? e.GetSingle() : defaultValue;
         public static string GetString(string key, string defaultValue = "") => Prefs.TryGetValue(key, out var e) && e.ValueKind == JsonValueKind.String ? e.GetString() : defaultValue;
-        public static bool HasKey(string key) => Prefs.ContainsKey(key);
-        public static void DeleteKey(string key) { if (Prefs.Remove(key)) Save(); }
     }
 
     public static class JsonUtility

@@ -37,13 +37,6 @@ namespace UnityEngine
             var go = target as GameObject ?? (target as Component)?.gameObject;
             for (var t = go ? go.transform : null; t != null; t = t.parent) if (t.parent == null) t.gameObject.dontDestroy = true;
         }
-        public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
-        public static T[] FindObjectsOfType<T>() where T : Object
-        {
-            if (typeof(GameObject) == typeof(T)) return Engine.objects.Where(g => g.activeInHierarchy).Cast<T>().ToArray();
-            return Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.comps).OfType<T>()
-                .Where(c => !(c is Behaviour b) || b.enabled).ToArray();
-        }
 
         // ---- cloning ----
         static Object Clone(Object original, Transform parent, (Vector3, Quaternion)? at, bool worldStays)

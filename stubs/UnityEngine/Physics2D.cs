@@ -6,13 +6,12 @@ using System.Linq;
 namespace UnityEngine
 {
     public enum RigidbodyType2D { Dynamic = 0, Kinematic = 1, Static = 2 }
-    public enum ForceMode2D { Force = 0, Impulse = 1 }
     [Flags]
     public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezePosition = 3, FreezeRotation = 4, FreezeAll = 7 }
 
     public class PhysicsMaterial2D : Object
     {
-        public float friction = 0.4f, bounciness;
+        public float bounciness;
         public PhysicsMaterial2D() { }
         public PhysicsMaterial2D(string name) { this.name = name; }
     }
@@ -33,23 +32,19 @@ namespace UnityEngine
         public RigidbodyConstraints2D constraints;
         public PhysicsMaterial2D sharedMaterial;
         internal Vector2 force;
-        internal Vector2? moveTo;
         public Rigidbody2D() { Physics2D.bodies.Add(this); }
-        public bool isKinematic { get => bodyType == RigidbodyType2D.Kinematic; set => bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
         public Vector2 position { get => transform.position; set => transform.position = new Vector3(value.x, value.y, transform.position.z); }
-        public void AddForce(Vector2 f) => AddForce(f, ForceMode2D.Force);
-        public void AddForce(Vector2 f, ForceMode2D mode)
+        public void AddForce(Vector2 f)
         {
             if (bodyType != RigidbodyType2D.Dynamic) return;
-            if (mode == ForceMode2D.Impulse) velocity += f / mass; else force += f;
+            force += f;
         }
-        public void MovePosition(Vector2 p) => moveTo = p;
         public void WakeUp() { }
     }
 
     public class Collider2D : Behaviour
     {
-        public bool isTrigger, usedByComposite;
+        public bool isTrigger;
         public Vector2 offset;
         public PhysicsMaterial2D sharedMaterial;
         public Collider2D() { Physics2D.colliders.Add(this); }
@@ -67,7 +62,7 @@ namespace UnityEngine
                 return new Bounds((min + max) / 2, new Vector3(max.x - min.x, max.y - min.y, 0));
             }
         }
-        internal bool Live => !destroyed && enabledRaw && !usedByComposite && gameObject.activeInHierarchy;
+        internal bool Live => !destroyed && enabledRaw && gameObject.activeInHierarchy;
     }
 
     public class BoxCollider2D : Collider2D
@@ -86,25 +81,9 @@ namespace UnityEngine
         internal override Vector2 LocalSize => size;
     }
 
-    public class CircleCollider2D : Collider2D
-    {
-        public float radius = 0.5f;
-        internal override Vector2 LocalSize => new Vector2(radius * 2, radius * 2);
-    }
-
     public class CompositeCollider2D : Collider2D
     {
         internal override Vector2 LocalSize => Vector2.zero;
-        internal Bounds? Union()
-        {
-            Bounds? u = null;
-            foreach (var c in GetComponentsInChildren<Collider2D>())
-                if (c != this && c.usedByComposite && c.enabledRaw && !c.destroyed)
-                {
-                    if (u == null) u = c.bounds; else { var b = u.Value; b.Encapsulate(c.bounds); u = b; }
-                }
-            return u;
-        }
     }
 
     public struct ContactPoint2D
@@ -112,13 +91,11 @@ namespace UnityEngine
         public Vector2 point { get; internal set; }
         public Vector2 normal { get; internal set; }
         public Collider2D collider { get; internal set; }
-        public Rigidbody2D rigidbody { get; internal set; }
     }
 
     public class Collision2D
     {
         public Collider2D collider { get; internal set; }
-        public Rigidbody2D rigidbody { get; internal set; }
         public ContactPoint2D[] contacts { get; internal set; }
         public GameObject gameObject => collider.gameObject;
         public Transform transform => collider.transform;
@@ -135,7 +112,7 @@ namespace UnityEngine
 
         internal static void Clear() { bodies.Clear(); colliders.Clear(); touching.Clear(); gravity = new Vector2(0, -9.81f); }
 
-        internal static Bounds? Shape(Collider2D c) => c is CompositeCollider2D cc ? cc.Union() : c.bounds;
+        internal static Bounds? Shape(Collider2D c) => c is CompositeCollider2D ? null : c.bounds;
 
         internal static bool Touching(Bounds a, Bounds b, float e) =>
             a.min.x <= b.max.x + e && b.min.x <= a.max.x + e && a.min.y <= b.max.y + e && b.min.y <= a.max.y + e;
@@ -157,7 +134,6 @@ namespace UnityEngine
             foreach (var rb in bodies.Where(Active).ToList())
             {
                 var fr = rb.constraints;
-                if (rb.moveTo.HasValue) { rb.position = rb.moveTo.Value; rb.moveTo = null; }
                 if (rb.bodyType == RigidbodyType2D.Dynamic)
                 {
                     rb.velocity += gravity * rb.gravityScale * dt + rb.force / rb.mass * Time.fixedDeltaTime;
@@ -264,9 +240,8 @@ namespace UnityEngine
             Vector2 normal = gx > gy ? new Vector2(a.x < b.x ? -1 : 1, 0) : new Vector2(0, a.y < b.y ? -1 : 1);
             float px = normal.x != 0 ? (normal.x < 0 ? sa.max.x : sa.min.x) : (Math.Max(sa.min.x, sb.min.x) + Math.Min(sa.max.x, sb.max.x)) / 2;
             float py = normal.y != 0 ? (normal.y < 0 ? sa.max.y : sa.min.y) : (Math.Max(sa.min.y, sb.min.y) + Math.Min(sa.max.y, sb.max.y)) / 2;
-            var ro = other.attachedRigidbody;
-            var cp = new ContactPoint2D { point = new Vector2(px, py), normal = normal, collider = other, rigidbody = ro };
-            return new Collision2D { collider = other, rigidbody = ro, contacts = new[] { cp } };
+            var cp = new ContactPoint2D { point = new Vector2(px, py), normal = normal, collider = other };
+            return new Collision2D { collider = other, contacts = new[] { cp } };
         }
 
         static void Notify(Collider2D c, string msg, object arg)

@@ -1,5 +1,4 @@
-// Stand-in for the Unity engine's rendering components (UnityEngine): Camera, SpriteRenderer, Sprite, Animator, ParticleSystem, LineRenderer; plain state, no drawing.
-using System.Collections.Generic;
+// Stand-in for the Unity engine's rendering components (UnityEngine): Camera, SpriteRenderer, Sprite, Animator, ParticleSystem; plain state, no drawing.
 using System.Linq;
 
 namespace UnityEngine
@@ -8,7 +7,6 @@ namespace UnityEngine
     {
         public float orthographicSize = 5f;
         public bool orthographic = true;
-        public float aspect => 16f / 9f;
         public static Camera main => Engine.objects.Where(g => g.tag == "MainCamera" && g.activeInHierarchy)
             .Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
         float Unit => 2f * orthographicSize / Screen.height;
@@ -26,20 +24,16 @@ namespace UnityEngine
 
     public class Canvas : Behaviour
     {
-        public RenderMode renderMode;
         public Camera worldCamera;
-        public int sortingOrder;
     }
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
 
     public class Sprite : Object
     {
         public Rect rect = new Rect(0, 0, 100, 100);
         public float pixelsPerUnit = 100f;
         public Bounds bounds => new Bounds(Vector3.zero, new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0));
-        public Texture2D texture { get; private set; }
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f) =>
-            new Sprite { texture = texture, rect = rect, pixelsPerUnit = pixelsPerUnit };
+            new Sprite { rect = rect, pixelsPerUnit = pixelsPerUnit };
     }
 
     public class Texture2D : Object
@@ -62,7 +56,7 @@ namespace UnityEngine
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX, flipY;
+        public bool flipX;
         public SpriteDrawMode drawMode;
         Vector2 _size = Vector2.one;
         public Vector2 size { get => _size; set => _size = value; }
@@ -74,12 +68,6 @@ namespace UnityEngine
                 return new Bounds(transform.position, new Vector3(Mathf.Abs(s.x), Mathf.Abs(s.y), 0));
             }
         }
-    }
-
-    public class LineRenderer : Renderer
-    {
-        public Vector3[] positions = new Vector3[0];
-        public Color startColor = Color.white, endColor = Color.white;
     }
 
     public class RuntimeAnimatorController : Object { }
@@ -94,36 +82,17 @@ namespace UnityEngine
     {
         public RuntimeAnimatorController runtimeAnimatorController;
         public float speed = 1f;
-        public readonly List<string> triggers = new List<string>();
-        public readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
-        public string lastPlayed;
-        public void SetTrigger(string name) { triggers.Add(name); parameters[name] = true; }
-        public void SetBool(string name, bool value) => parameters[name] = value;
-        public void SetFloat(string name, float value) => parameters[name] = value;
-        public void Play(string stateName) => lastPlayed = stateName;
+        public void SetTrigger(string name) { }
+        public void SetBool(string name, bool value) { }
     }
 
     public class ParticleSystem : Component
     {
         bool playing = true;
         public float startSpeed = 5f;
-        internal Color startColorRaw = Color.white;
         public bool isPlaying => playing;
         public bool isStopped => !playing;
         public void Play() => playing = true;
         public void Stop() => playing = false;
-        public MainModule main => new MainModule(this);
-        public struct MainModule
-        {
-            readonly ParticleSystem ps;
-            internal MainModule(ParticleSystem ps) { this.ps = ps; }
-            public MinMaxGradient startColor { get => ps.startColorRaw; set => ps.startColorRaw = value.color; }
-        }
-        public struct MinMaxGradient
-        {
-            public Color color;
-            public MinMaxGradient(Color color) { this.color = color; }
-            public static implicit operator MinMaxGradient(Color c) => new MinMaxGradient(c);
-        }
     }
 }

@@ -15,7 +15,6 @@ namespace UnityEngine
         public static float unscaledDeltaTime => frame;
         public static float fixedDeltaTime { get; set; } = frame;
         public static float time => (float)t;
-        public static float unscaledTime => (float)ut;
         public static int frameCount => frames;
     }
 
