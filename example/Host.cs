@@ -9,7 +9,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
-// The host's part: registers the scenes, runs frames and turns command lines into engine input (HOST.md).
+// The host's part: registers the scenes, runs frames and turns command lines into engine input (README.md lists the commands).
 public class Host
 {
     public static bool Cup { get; private set; }
@@ -95,8 +95,10 @@ public class Host
                     if (w.Length != 2) throw new HostError("drag needs PATH TARGET");
                     var src = Find(w[0]); var dst = Find(w[1]);
                     Hover(src);
+                    StandInPointer.Down(src, PointerEventData.InputButton.Left);
                     StandInPointer.Drag(src, dst);
                     Hover(dst);
+                    StandInPointer.Up(src, PointerEventData.InputButton.Left); // as in Unity, the release goes to the pressed object
                     StandIn.Step();
                     return true;
                 }
@@ -204,6 +206,7 @@ public class Host
             string sprite = img && img.enabled && img.sprite ? " " + img.sprite.name : "";
             if (go.GetComponent<Button>() is Button b) Console.WriteLine(p + " [button" + (b.interactable ? "]" : ", off]") + sprite);
             else if (sprite != "" && !go.GetComponent<Selectable>()) Console.WriteLine(p + " [image]" + sprite);
+            if (!go.GetComponent<Selectable>() && go.GetComponent<IEventSystemHandler>() != null) Console.WriteLine(p + " [clickable]");
             if (go.GetComponent<SpriteRenderer>() is SpriteRenderer r && r.enabled) Console.WriteLine(p + " [sprite] " + V(go.transform.position) + " size " + V(r.size));
             if (go.GetComponent<Toggle>() is Toggle tg) Console.WriteLine(p + " [toggle] " + (tg.isOn ? "true" : "false"));
             if (go.GetComponent<Slider>() is Slider s) Console.WriteLine(p + " [slider] " + s.value.ToString("0.###", CultureInfo.InvariantCulture));

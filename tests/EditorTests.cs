@@ -73,8 +73,8 @@ public class EditorTests : GameTest
     public void E3_SelectShiftAddMoveDuplicateDeleteAndBin_UndoWithNothingDoesNothing()
     {
         Run(Open + Undo + "click Wall\n" + Drag("0 0", "3 3") + Drag("6 0", "9 3")
-            + "enter Wall(Clone)\ndown LeftShift\nenter Wall(Clone)[1]\nup LeftShift\n"
-            + "mouse 1.5 1.5\ndrag Wall(Clone) Blank\nmouse 1.5 -3\nkey Mouse0\n"
+            + "enter Wall(Clone)\ndown LeftShift\nenter Wall(Clone)[1]\n"
+            + "mouse 1.5 1.5\ndrag Wall(Clone) Blank\nup LeftShift\nmouse 1.5 -3\nkey Mouse0\n"  // shift held: the press keeps both selected
             + "down LeftControl\nkey D\nup LeftControl\nkey Delete\n"
             + "click Bin\nclick Wall(Clone)(Clone)\nclick Save\n");
 

@@ -24,7 +24,6 @@ namespace UnityEngine
 
     public class Canvas : Behaviour
     {
-        public Camera worldCamera;
     }
 
     public class Sprite : Object
@@ -48,7 +47,6 @@ namespace UnityEngine
     public class Renderer : Component
     {
         public bool enabled = true;
-        public int sortingOrder;
         public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
     }
 
