@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Text.Json.Nodes;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -40,6 +41,14 @@ public abstract class GameTest : IDisposable
     }
 
     protected string DataFile(string path) => File.ReadAllText(Path.Combine(Data, path));
+
+    // Changes keys of a saved JSON file, as the game would on finishing a level or stage.
+    protected void Edit(string file, params (string key, JsonNode value)[] set)
+    {
+        var j = JsonNode.Parse(DataFile(file));
+        foreach (var (k, v) in set) j[k] = v;
+        File.WriteAllText(Path.Combine(Data, file), j.ToJsonString());
+    }
 
     public void Dispose()
     {

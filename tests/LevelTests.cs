@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
@@ -32,13 +31,7 @@ public class LevelTests : GameTest
     void Beaten(params string[] levels)
     {
         Start();
-        foreach (string level in levels)
-        {
-            string file = Path.Combine(Data, "DefaultStages", level + ".murus");
-            var json = JsonNode.Parse(File.ReadAllText(file));
-            json["beaten"] = 1;
-            File.WriteAllText(file, json.ToJsonString());
-        }
+        foreach (string level in levels) Edit("DefaultStages/" + level + ".murus", ("beaten", 1));
         Start();
     }
 
@@ -309,10 +302,7 @@ public class LevelTests : GameTest
     {
         const string leap = "DefaultStages/Mossy Keep/Leap.murus";
         Start();
-        var saved = Saved(leap);
-        saved["beaten"] = 1;
-        saved["highscore"] = 1.0;
-        File.WriteAllText(Path.Combine(Data, leap), saved.ToJsonString());
+        Edit(leap, ("beaten", 1), ("highscore", 1.0));
         Start();
         Play(1);
         string Finish(int slide)

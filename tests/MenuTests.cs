@@ -24,14 +24,6 @@ public class MenuTests : GameTest
 
     string Json(string file, string key) => JsonNode.Parse(DataFile(file))[key].ToJsonString();
 
-    // Changes keys of a saved JSON file, as the game would on finishing a level or stage.
-    void Edit(string file, params (string key, JsonNode value)[] set)
-    {
-        var j = JsonNode.Parse(DataFile(file));
-        foreach (var (k, v) in set) j[k] = v;
-        File.WriteAllText(Path.Combine(Data, file), j.ToJsonString());
-    }
-
     // Marks a level beaten in `time`, against star times 6, 3 and 2 (so 7.5 earns no star, 3 earns two).
     void Beat(string level, double time) => Edit(level, ("beaten", 1), ("highscore", time), ("star1", 6.0), ("star2", 3.0), ("star3", 2.0));
 
