@@ -66,9 +66,10 @@ public class CartographyMapsScreen : MonoBehaviour
         }
         stages = MasterManager.Instance.GetStages(type, false);
 
-        // This is integer division, so the result is already whole before CeilToInt. For example,
-        // 10 stages with pageLength 4 gives 2, which is the last zero-based page index.
-        totalPages = Mathf.CeilToInt(stages.Length / pageLength);
+        // This is integer division, so the result is already whole before CeilToInt. It is the last
+        // zero-based page index: 10 stages with pageLength 4 give 2, 8 give 1, and none give 0,
+        // as -1 / 4 truncates to 0.
+        totalPages = Mathf.CeilToInt((stages.Length - 1) / pageLength);
 
         // Shown one-based. With totalPages 2 on the first page, this reads "1/3".
         pageText.text = (currentPage+1).ToString() +"/" + (totalPages + 1).ToString();

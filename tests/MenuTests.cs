@@ -150,7 +150,7 @@ public class MenuTests : GameTest
         CreateStage("Alpha");
         Assert.Contains("StageEditScreen/Title: Alpha", Run("show"));
         Assert.Equal("\"Alpha\"", Json("YourStages/Alpha/Alpha.muros", "stageName"));
-        foreach (string name in new[] { "Beta", "Gamma", "Delta", "Epsilon" })
+        foreach (string name in new[] { "Beta", "Gamma", "Delta" })
             Run("key Escape\nwait 40\nclick New\ntype NewName " + name + "\nwait 40");
         Run("key Escape\nwait 40");
 
@@ -159,6 +159,10 @@ public class MenuTests : GameTest
             string shown = Run(command + "\nshow");
             return Regex.Match(shown, @"Page: (\S+)").Groups[1].Value + " " + Regex.Matches(shown, @"YourMap\(Clone\)(\[\d\])? \[button\]").Count;
         }
+        // Four stages fill one page exactly, with no empty page after it.
+        Assert.Equal("1/1 4", Page(""));
+        Assert.Equal("1/1 4", Page("key RightArrow"));
+        Run("click New\ntype NewName Epsilon\nwait 40\nkey Escape\nwait 40");
         Assert.Equal("1/2 4", Page(""));
         Assert.Equal("2/2 1", Page("key RightArrow"));
         Assert.Equal("1/2 4", Page("key LeftArrow"));
