@@ -357,9 +357,10 @@ public class StageCreateScreen : MonoBehaviour
             {
                 Debug.Log(c);
             }
-            // Names with parentheses or characters invalid in file names are rejected without any
-            // message.
-            if(!newName.Contains("(") && !newName.Contains(")") && newName.IndexOfAny(System.IO.Path.GetInvalidFileNameChars()) < 0)
+            // Empty names, names with parentheses or characters invalid in file names, and the
+            // name of a stage folder that already exists are rejected without any message.
+            if(newName != "" && !newName.Contains("(") && !newName.Contains(")") && newName.IndexOfAny(System.IO.Path.GetInvalidFileNameChars()) < 0
+                && !System.IO.Directory.Exists(SaveSystem.YourStagePath(newName)))
             {
                 Debug.Log("PASS THE CHECK");
 

@@ -207,6 +207,13 @@ public class MenuTests : GameTest
 
         Open("Slot1");
         Assert.Equal("LevelEditor", At());
+
+        // Back from the editor, a new stage can't be renamed to an empty name or to the other stage's.
+        Run("key Escape\nwait 80\nkey Escape\nwait 40\nclick New\ntype NewName Other\nwait 40\nclick Title\ntype Rename");
+        Assert.Equal(new[] { "Other", "Works Two" }, Folders("YourStages"));
+        Run("type Rename Works Two");
+        Assert.Equal(new[] { "Other", "Works Two" }, Folders("YourStages"));
+        Assert.Equal("[\"Renamed\",\"Second\"]", Json("YourStages/Works Two/Works Two.muros", "levelNames"));
     }
 
     [Fact]
