@@ -142,8 +142,8 @@ public class SkinSelect : MonoBehaviour
 
         skinIcons[1].Initialise(skins[selectedSkinIndex]);
 
-        // The selected index, not the skin id, is passed to SkinIsUnlocked.
-        if (SkinIsUnlocked(selectedSkinIndex))
+        // SkinIsUnlocked compares ids, so the selected skin's id is passed, not its index.
+        if (SkinIsUnlocked(skins[selectedSkinIndex].id))
         {
             HideLockedDisplay();
             // A locked skin is shown but never equipped, so the previously equipped skin stays in
