@@ -90,6 +90,7 @@ public class SkinSelect : MonoBehaviour
         if (selectedSkinIndex == 0)
         {
             skinIcons[0].gameObject.SetActive(false);
+            skinIcons[2].gameObject.SetActive(true);
         }
         else
         {
@@ -105,6 +106,7 @@ public class SkinSelect : MonoBehaviour
         if (selectedSkinIndex == skins.Length - 1)
         {
             skinIcons[2].gameObject.SetActive(false);
+            skinIcons[0].gameObject.SetActive(true);
         }
         else
         {
