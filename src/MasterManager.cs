@@ -325,12 +325,12 @@ public class MasterManager : MonoBehaviour
         difficultyData = SaveSystem.LoadDifficulty();
         currentDifficulty = (difficulty)difficultyData.difficultyIndex;
 
-        // Only apprentice and mage set easyMode; any other difficulty leaves its previous value.
+        // Only apprentice plays in easy mode; mage and custom turn it off.
         if (currentDifficulty == difficulty.apprentice)
         {
             easyMode = true;
         }
-        else if (currentDifficulty == difficulty.mage)
+        else
         {
             easyMode = false;
         }
