@@ -475,8 +475,11 @@ public class MasterManager : MonoBehaviour
         if (length <= 0)
             length = 1;
 
+        // The brackets the split dropped between the kept parts are put back.
         for (int i = 0; i < length; i++)
         {
+            if (i > 0)
+                newStageName += delimiter;
             newStageName += parts[i];
         }
 
