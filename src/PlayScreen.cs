@@ -59,7 +59,10 @@ public class PlayScreen : MonoBehaviour
     /// </summary>
     void Start()
     {
+        desiredScreen = screen.campaign;
         previousAnim = backdropFades[0];
+        animators[1].SetBool("IsSelected", false);
+        animators[2].SetBool("IsSelected", false);
         animators[0].SetBool("IsSelected", true);
     }
 
