@@ -165,6 +165,7 @@ public class StageCreateScreen : MonoBehaviour
             else
             {
                 classicTimerText.text = "NA";
+                shotgunTimerText.text = "NA";
             }
 
         }
