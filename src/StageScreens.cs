@@ -245,7 +245,12 @@ public class StageCreateScreen : MonoBehaviour
 
     public void PlayButton()
     {
-        // Play always starts from the first level in the stage's order.
+        // Play always starts from the first level in the stage's order, so a stage with no levels
+        // does not play.
+        if (stage.levelIds.Length == 0)
+        {
+            return;
+        }
         MasterManager.Instance.levelToLoad = SaveSystem.LoadLevelJSON(stage.levelIds[0], stage.levelNames[0], stage.stageId, stage.stageName, MasterManager.Instance.stageType);
         MasterManager.Instance.stageToLoad = stage;
         MasterManager.Instance.isEditing = false;
