@@ -287,16 +287,15 @@ public class StageCreateScreen : MonoBehaviour
 
             if (System.IO.Directory.Exists(stagePath))
             {
-                // The exported copy gets a fresh six-character id, and stage.stageId is
-                // overwritten in memory as well.
-                stage.stageId = MasterManager.GenerateID(6);
-                SaveSystem.SaveStageJSON(stage.stageId, stage.stageName, stage.levelNames, stage.levelIds, -1, stageType.imported, stage.skinId, false, null);
+                // The exported copy gets a fresh six-character id; the created stage keeps its own.
+                string exportId = MasterManager.GenerateID(6);
+                SaveSystem.SaveStageJSON(exportId, stage.stageName, stage.levelNames, stage.levelIds, -1, stageType.imported, stage.skinId, false, null);
                 for (int i = 0; i < stage.levelIds.Length; i++)
                 {
                     //Save the levels to the imported location
                     LevelData data = SaveSystem.LoadLevelJSON(stage.levelIds[i], stage.levelNames[i], stage.stageId, stage.stageName, stageType.created);
                     // Exported levels are saved with beaten reset to 0 and times reset to -1.
-                    SaveSystem.SaveLevelJSON(data.levelId, data.levelName, stage.stageId, stage.stageName, data.posInStage, 0, -1, data.elements, stageType.imported, -1, data.star1, data.star2, data.star3, data.decorations, data.worldId);
+                    SaveSystem.SaveLevelJSON(data.levelId, data.levelName, exportId, stage.stageName, data.posInStage, 0, -1, data.elements, stageType.imported, -1, data.star1, data.star2, data.star3, data.decorations, data.worldId);
                 }
             }
 
