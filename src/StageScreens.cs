@@ -450,13 +450,13 @@ public class StageCreateScreen : MonoBehaviour
     }
 
     /// <summary>
-    /// Rebuilds the stage order from positions 0 to 9; a missing position gives null and fails when
-    /// its name is read.
+    /// Rebuilds the stage order from positions 0 to one less than the level count; a missing
+    /// position gives null and fails when its name is read.
     /// </summary>
     public void Hotfix3()
     {
         List<LevelData> newData = new List<LevelData>();
-        for(int i = 0; i < 10; i++)
+        for(int i = 0; i < levels.Count; i++)
         {
             newData.Add(levelForId(i));
         }
