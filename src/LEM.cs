@@ -194,7 +194,7 @@ public class LEM : MonoBehaviour, IPointerUpHandler
         if (selectedTItems.Count > 0)
         {
             //if we already have text items selected, deselect
-            for (int i = 0; i < selectedTItems.Count; i++)
+            for (int i = selectedTItems.Count - 1; i >= 0; i--)
             {
                 selectedTItems[i].OnDeselect();
             }
@@ -240,15 +240,14 @@ public class LEM : MonoBehaviour, IPointerUpHandler
                     if (selectedTItems.Count > 0)
                     {
                         //if we already have text items selected, deselect
-                        for (int i = 0; i < selectedTItems.Count; i++)
+                        for (int i = selectedTItems.Count - 1; i >= 0; i--)
                         {
                             selectedTItems[i].OnDeselect();
                         }
                     }
 
-                    // OnDeselect is expected to remove the item from selectedPItems. This loop is
-                    // written as if the list keeps its contents during iteration.
-                    for (int i = 0; i < selectedPItems.Count; i++)
+                    // OnDeselect removes the item from selectedPItems, so the loop runs from the end.
+                    for (int i = selectedPItems.Count - 1; i >= 0; i--)
                     {
                         //if there are already elements selected, deselect them since this is not additive
                         selectedPItems[i].OnDeselect();
@@ -278,12 +277,12 @@ public class LEM : MonoBehaviour, IPointerUpHandler
         {
             if ((selectedTItems.Count == 0 && selectedPItems.Count == 0) || overidde)
             {
-                for (int i = 0; i < selectedPItems.Count; i++)
+                for (int i = selectedPItems.Count - 1; i >= 0; i--)
                 {
                     //if there are already elements selected, deselect them since this is not additive
                     selectedPItems[i].OnDeselect();
                 }
-                for (int i = 0; i < selectedTItems.Count; i++)
+                for (int i = selectedTItems.Count - 1; i >= 0; i--)
                 {
                     selectedTItems[i].OnDeselect();
                 }

@@ -185,7 +185,8 @@ public class PreviewItem : MonoBehaviour, IPointerDownHandler, IPointerEnterHand
             LEM.Instance.OnBlankTargetDown((Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition));
         }
 
-        if(data.button != PointerEventData.InputButton.Middle && !LEM.Instance.dragging && !lem.superSelect && !lem.textDrag) {
+        // A press on a wall already selected keeps the selection, so several walls move together.
+        if(data.button != PointerEventData.InputButton.Middle && !LEM.Instance.dragging && !lem.superSelect && !lem.textDrag && !LEM.Instance.selectedPItems.Contains(this)) {
             if(isDecoration == false)
                 LEM.Instance.OnPreviewItemSelect(this, false, !lem.superSelect);
         }

@@ -74,11 +74,12 @@ public class EditorTests : GameTest
     {
         Run(Open + Undo + "click Wall\n" + Drag("0 0", "3 3") + Drag("6 0", "9 3")
             + "enter Wall(Clone)\ndown LeftShift\nenter Wall(Clone)[1]\n"
-            + "mouse 1.5 1.5\ndrag Wall(Clone) Blank\nup LeftShift\nmouse 1.5 -3\nkey Mouse0\n"  // shift held: the press keeps both selected
-            + "down LeftControl\nkey D\nup LeftControl\nkey Delete\n"
-            + "click Bin\nclick Wall(Clone)(Clone)\nclick Save\n");
+            + "mouse 7.5 1.5\ndrag Wall(Clone)[1] Blank\nmouse 7.5 -3\nkey Mouse0\n"   // the press on a selected wall keeps both selected
+            + "down LeftControl\nkey D\nup LeftControl\nup LeftShift\n"             // shift held: the copies join the selection
+            + "enter Wall(Clone)\nkey Delete\n"                                      // no shift: the first wall alone is selected
+            + "click Bin\nclick Wall(Clone)\nclick Save\n");
 
-        Assert.Equal(-3f, Assert.Single(Walls(2)).pos.y);
+        Assert.Equal(new[] { new Vector2(1.5f, -3), new Vector2(7.5f, -3) }, Walls(2).Select(w => w.pos));
     }
 
     [Fact]
