@@ -421,11 +421,13 @@ public class LEM : MonoBehaviour, IPointerUpHandler
             {
                 for (int i = 0; i < selectedPItems.Count; i++)
                 {
-                    // Each selected wall that obscures an edge triggers one Undo. Each Undo pops
-                    // the newest move entry, and StartMove pushed one entry per selected item.
+                    // Each selected wall that obscures an edge is put back from its own move entry,
+                    // which StartMove pushed; the newest entry may be another wall's.
                     if (IsObscuringEdge(selectedPItems[i].transform))
                     {
-                        Undo();
+                        EditorAction move = edits.FindLast(e => e.obj == selectedPItems[i].gameObject);
+                        selectedPItems[i].transform.position = move.pos;
+                        edits.Remove(move);
                     }
                 }
 

@@ -162,11 +162,13 @@ public class EditorTests : GameTest
     [Fact]
     public void EdgeLining_MovedOrResizedWallThatLinesUpIsPutBack()
     {
-        Run(Open + "click Wall\n" + Drag("0 0", "3 3") + "click HazardWall\n" + Drag("6 0", "9 3")
+        Run(Open + "click Wall\n" + Drag("0 0", "3 3") + "click HazardWall\n" + Drag("6 0", "9 3") + Drag("6 -6", "9 -3")
+            + "enter HazardWall(Clone)\ndown LeftShift\nenter HazardWall(Clone)[1]\nmouse 7.5 -4.5\ndrag HazardWall(Clone)[1] Blank\nmouse 3 -4.5\nkey Mouse0\nup LeftShift\n"  // both moved, the first's top on the wall's top
             + "click HazardWall(Clone)\nmouse 7.5 1.5\ndrag HazardWall(Clone) Blank\nmouse 3 1.5\nkey Mouse0\n"   // top on the wall's top
             + "enter HazardWall(Clone)/Node(Clone)[2]\ndown Mouse0\nmouse 1.5 3\nup Mouse0\nclick Save\n");      // stretched over it, top on its top
-        var hazard = Assert.Single(Walls(3));
+        var hazard = Walls(3)[0];
         Assert.Equal((new Vector2(7.5f, 1.5f), 3f), (hazard.pos, Math.Abs(hazard.size.x)));
+        Assert.Equal(new Vector2(3, -4.5f), Walls(3)[1].pos);
     }
 
     [Fact]
