@@ -447,7 +447,7 @@ public class LEM : MonoBehaviour, IPointerUpHandler
             {
                 // Ctrl+D duplicates every selected wall in place. Adding copies through
                 // OnPreviewItemSelect grows selectedPItems, so the loop stops at the count it
-                // started with. The clones record no undo entry.
+                // started with. Each clone records a place entry, as a placed wall does.
                 if (Input.GetKey(KeyCode.LeftControl) && Input.GetKeyDown(KeyCode.D))
                 {//ctrl + D
                     int count = selectedPItems.Count;
@@ -455,6 +455,7 @@ public class LEM : MonoBehaviour, IPointerUpHandler
                     {
                         GameObject obj = Instantiate(selectedPItems[i].gameObject, selectedPItems[i].transform.position, Quaternion.identity, worldCan);
                         spawnedElements.Add(obj);
+                        edits.Add(new EditorAction(editType.place, obj, obj.transform.position, obj.GetComponent<SpriteRenderer>().size, editClass.element));
                         OnPreviewItemSelect(obj.GetComponent<PreviewItem>(), true);
                     }
                 }
