@@ -700,9 +700,9 @@ public class LEM : MonoBehaviour, IPointerUpHandler
     }
 
     /// <summary>
-    /// Element id 0 is not spawned. Its position is used for the ball spawn point. Only decorations
-    /// with id 0 are restored, along with their text. A level with a null elements array is treated
-    /// as new and gets the top and bottom borders.
+    /// Element id 0 is not spawned. Its position is used for the ball spawn point. Every decoration
+    /// is restored, and those with id 0 get their text. A level with a null elements array is
+    /// treated as new and gets the top and bottom borders.
     /// </summary>
     public void LoadLevel()
     {
@@ -747,11 +747,11 @@ public class LEM : MonoBehaviour, IPointerUpHandler
                 for (int i = 0; i < level.decorations.Length; i++)
                 {
                     DecorationData decoration = level.decorations[i];
+                    GameObject elementObj = Instantiate(mm.decorations[decoration.decorationId].previewObject, decoration.pos, Quaternion.identity, worldCan);
+                    spawnedDecoratons.Add(elementObj);
+                    elementObj.GetComponent<RectTransform>().sizeDelta = decoration.size;
                     if (decoration.decorationId == 0)
                     {
-                        GameObject elementObj = Instantiate(mm.decorations[decoration.decorationId].previewObject, decoration.pos, Quaternion.identity, worldCan);
-                        spawnedDecoratons.Add(elementObj);
-                        elementObj.GetComponent<RectTransform>().sizeDelta = decoration.size;
                         elementObj.GetComponent<TextMeshProUGUI>().text = decoration.text;
                     }
                 }
