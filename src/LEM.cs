@@ -352,7 +352,7 @@ public class LEM : MonoBehaviour, IPointerUpHandler
                     // Razor resizing
                     SpriteRenderer sr = draggingSprite.transform.GetComponent<SpriteRenderer>();
                     // Walls narrower than 2.9 or shorter than 2 swap to the small sprite and
-                    // hitbox. On load the width limit is 2 instead of 2.9.
+                    // hitbox, as on load.
                     if (Mathf.Abs(sr.size.x) < 2.9f || Mathf.Abs(sr.size.y) < 2f)
                     {
                         Element element = draggingSprite.transform.GetComponent<PreviewItem>().element;
@@ -721,13 +721,13 @@ public class LEM : MonoBehaviour, IPointerUpHandler
 
                     GameObject elementObj = Instantiate(mm.elements[elementData.elementId].previewObject, elementData.pos, Quaternion.identity, worldCan);
                     spawnedElements.Add(elementObj);
-                    // Loaded walls start with the prefab sprite. Only sizes under 2 on either axis
-                    // switch to the small sprite and hitbox.
+                    // Loaded walls start with the prefab sprite. Walls narrower than 2.9 or shorter
+                    // than 2 switch to the small sprite and hitbox, as when dragged.
                     elementObj.GetComponent<SpriteRenderer>().size = elementData.size;
 
                     // Razor resizing
                     SpriteRenderer sr = elementObj.GetComponent<SpriteRenderer>();
-                    if (Mathf.Abs(sr.size.x) < 2 || Mathf.Abs(sr.size.y) < 2)
+                    if (Mathf.Abs(sr.size.x) < 2.9f || Mathf.Abs(sr.size.y) < 2)
                     {
 
                         Element element = elementObj.GetComponent<PreviewItem>().element;
