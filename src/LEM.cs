@@ -1128,7 +1128,7 @@ public class LEM : MonoBehaviour, IPointerUpHandler
 
     /// <summary>
     /// A star time is accepted only when it is at least the level's highscore, so a new level with
-    /// highscore -1 accepts any value. float.Parse throws on empty or non-numeric input.
+    /// highscore -1 accepts any value. Empty or non-numeric input is refused.
     /// </summary>
     public void UpdateStarTime(int index)
     {
@@ -1137,22 +1137,19 @@ public class LEM : MonoBehaviour, IPointerUpHandler
             switch (index)
             {
                 case 0:
-                    float starNum = float.Parse(star1Input.text);
-                    if (level.highscore <= starNum)
+                    if (float.TryParse(star1Input.text, out float starNum) && level.highscore <= starNum)
                     {
                         star1 = starNum;
                     }
                     break;
                 case 1:
-                    float star2Num = float.Parse(star2Input.text);
-                    if (level.highscore <= star2Num)
+                    if (float.TryParse(star2Input.text, out float star2Num) && level.highscore <= star2Num)
                     {
                         star2 = star2Num;
                     }
                     break;
                 case 2:
-                    float star3Num = float.Parse(star3Input.text);
-                    if (level.highscore <= star3Num)
+                    if (float.TryParse(star3Input.text, out float star3Num) && level.highscore <= star3Num)
                     {
                         star3 = star3Num;
                     }
