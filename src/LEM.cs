@@ -194,7 +194,7 @@ public class LEM : MonoBehaviour, IPointerUpHandler
         if (selectedTItems.Count > 0)
         {
             //if we already have text items selected, deselect
-            for (int i = 0; i < selectedTItems.Count; i++)
+            for (int i = selectedTItems.Count - 1; i >= 0; i--)
             {
                 selectedTItems[i].OnDeselect();
             }
@@ -240,15 +240,14 @@ public class LEM : MonoBehaviour, IPointerUpHandler
                     if (selectedTItems.Count > 0)
                     {
                         //if we already have text items selected, deselect
-                        for (int i = 0; i < selectedTItems.Count; i++)
+                        for (int i = selectedTItems.Count - 1; i >= 0; i--)
                         {
                             selectedTItems[i].OnDeselect();
                         }
                     }
 
-                    // OnDeselect is expected to remove the item from selectedPItems. This loop is
-                    // written as if the list keeps its contents during iteration.
-                    for (int i = 0; i < selectedPItems.Count; i++)
+                    // OnDeselect removes the item from selectedPItems, so the loop runs from the end.
+                    for (int i = selectedPItems.Count - 1; i >= 0; i--)
                     {
                         //if there are already elements selected, deselect them since this is not additive
                         selectedPItems[i].OnDeselect();
@@ -278,12 +277,12 @@ public class LEM : MonoBehaviour, IPointerUpHandler
         {
             if ((selectedTItems.Count == 0 && selectedPItems.Count == 0) || overidde)
             {
-                for (int i = 0; i < selectedPItems.Count; i++)
+                for (int i = selectedPItems.Count - 1; i >= 0; i--)
                 {
                     //if there are already elements selected, deselect them since this is not additive
                     selectedPItems[i].OnDeselect();
                 }
-                for (int i = 0; i < selectedTItems.Count; i++)
+                for (int i = selectedTItems.Count - 1; i >= 0; i--)
                 {
                     selectedTItems[i].OnDeselect();
                 }
@@ -353,7 +352,7 @@ public class LEM : MonoBehaviour, IPointerUpHandler
                     // Razor resizing
                     SpriteRenderer sr = draggingSprite.transform.GetComponent<SpriteRenderer>();
                     // Walls narrower than 2.9 or shorter than 2 swap to the small sprite and
-                    // hitbox. On load the width limit is 2 instead of 2.9.
+                    // hitbox, as on load.
                     if (Mathf.Abs(sr.size.x) < 2.9f || Mathf.Abs(sr.size.y) < 2f)
                     {
                         Element element = draggingSprite.transform.GetComponent<PreviewItem>().element;
@@ -422,11 +421,13 @@ public class LEM : MonoBehaviour, IPointerUpHandler
             {
                 for (int i = 0; i < selectedPItems.Count; i++)
                 {
-                    // Each selected wall that obscures an edge triggers one Undo. Each Undo pops
-                    // the newest move entry, and StartMove pushed one entry per selected item.
+                    // Each selected wall that obscures an edge is put back from its own move entry,
+                    // which StartMove pushed; the newest entry may be another wall's.
                     if (IsObscuringEdge(selectedPItems[i].transform))
                     {
-                        Undo();
+                        EditorAction move = edits.FindLast(e => e.obj == selectedPItems[i].gameObject);
+                        selectedPItems[i].transform.position = move.pos;
+                        edits.Remove(move);
                     }
                 }
 
@@ -446,7 +447,7 @@ public class LEM : MonoBehaviour, IPointerUpHandler
             {
                 // Ctrl+D duplicates every selected wall in place. Adding copies through
                 // OnPreviewItemSelect grows selectedPItems, so the loop stops at the count it
-                // started with. The clones record no undo entry.
+                // started with. Each clone records a place entry, as a placed wall does.
                 if (Input.GetKey(KeyCode.LeftControl) && Input.GetKeyDown(KeyCode.D))
                 {//ctrl + D
                     int count = selectedPItems.Count;
@@ -454,6 +455,7 @@ public class LEM : MonoBehaviour, IPointerUpHandler
                     {
                         GameObject obj = Instantiate(selectedPItems[i].gameObject, selectedPItems[i].transform.position, Quaternion.identity, worldCan);
                         spawnedElements.Add(obj);
+                        edits.Add(new EditorAction(editType.place, obj, obj.transform.position, obj.GetComponent<SpriteRenderer>().size, editClass.element));
                         OnPreviewItemSelect(obj.GetComponent<PreviewItem>(), true);
                     }
                 }
@@ -698,9 +700,9 @@ public class LEM : MonoBehaviour, IPointerUpHandler
     }
 
     /// <summary>
-    /// Element id 0 is not spawned. Its position is used for the ball spawn point. Only decorations
-    /// with id 0 are restored, along with their text. A level with a null elements array is treated
-    /// as new and gets the top and bottom borders.
+    /// Element id 0 is not spawned. Its position is used for the ball spawn point. Every decoration
+    /// is restored, and those with id 0 get their text. A level with a null elements array is
+    /// treated as new and gets the top and bottom borders.
     /// </summary>
     public void LoadLevel()
     {
@@ -719,13 +721,13 @@ public class LEM : MonoBehaviour, IPointerUpHandler
 
                     GameObject elementObj = Instantiate(mm.elements[elementData.elementId].previewObject, elementData.pos, Quaternion.identity, worldCan);
                     spawnedElements.Add(elementObj);
-                    // Loaded walls start with the prefab sprite. Only sizes under 2 on either axis
-                    // switch to the small sprite and hitbox.
+                    // Loaded walls start with the prefab sprite. Walls narrower than 2.9 or shorter
+                    // than 2 switch to the small sprite and hitbox, as when dragged.
                     elementObj.GetComponent<SpriteRenderer>().size = elementData.size;
 
                     // Razor resizing
                     SpriteRenderer sr = elementObj.GetComponent<SpriteRenderer>();
-                    if (Mathf.Abs(sr.size.x) < 2 || Mathf.Abs(sr.size.y) < 2)
+                    if (Mathf.Abs(sr.size.x) < 2.9f || Mathf.Abs(sr.size.y) < 2)
                     {
 
                         Element element = elementObj.GetComponent<PreviewItem>().element;
@@ -745,11 +747,11 @@ public class LEM : MonoBehaviour, IPointerUpHandler
                 for (int i = 0; i < level.decorations.Length; i++)
                 {
                     DecorationData decoration = level.decorations[i];
+                    GameObject elementObj = Instantiate(mm.decorations[decoration.decorationId].previewObject, decoration.pos, Quaternion.identity, worldCan);
+                    spawnedDecoratons.Add(elementObj);
+                    elementObj.GetComponent<RectTransform>().sizeDelta = decoration.size;
                     if (decoration.decorationId == 0)
                     {
-                        GameObject elementObj = Instantiate(mm.decorations[decoration.decorationId].previewObject, decoration.pos, Quaternion.identity, worldCan);
-                        spawnedDecoratons.Add(elementObj);
-                        elementObj.GetComponent<RectTransform>().sizeDelta = decoration.size;
                         elementObj.GetComponent<TextMeshProUGUI>().text = decoration.text;
                     }
                 }
@@ -1126,7 +1128,7 @@ public class LEM : MonoBehaviour, IPointerUpHandler
 
     /// <summary>
     /// A star time is accepted only when it is at least the level's highscore, so a new level with
-    /// highscore -1 accepts any value. float.Parse throws on empty or non-numeric input.
+    /// highscore -1 accepts any value. Empty or non-numeric input is refused.
     /// </summary>
     public void UpdateStarTime(int index)
     {
@@ -1135,22 +1137,19 @@ public class LEM : MonoBehaviour, IPointerUpHandler
             switch (index)
             {
                 case 0:
-                    float starNum = float.Parse(star1Input.text);
-                    if (level.highscore <= starNum)
+                    if (float.TryParse(star1Input.text, out float starNum) && level.highscore <= starNum)
                     {
                         star1 = starNum;
                     }
                     break;
                 case 1:
-                    float star2Num = float.Parse(star2Input.text);
-                    if (level.highscore <= star2Num)
+                    if (float.TryParse(star2Input.text, out float star2Num) && level.highscore <= star2Num)
                     {
                         star2 = star2Num;
                     }
                     break;
                 case 2:
-                    float star3Num = float.Parse(star3Input.text);
-                    if (level.highscore <= star3Num)
+                    if (float.TryParse(star3Input.text, out float star3Num) && level.highscore <= star3Num)
                     {
                         star3 = star3Num;
                     }
