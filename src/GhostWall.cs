@@ -60,6 +60,10 @@ public class GhostWall : Wall
             Debug.Log("WALL RESET");
             boxColl.enabled = true;
             sr.color = activeColour;
+            for (int i = 0; i < transform.childCount; i++)
+            {
+                transform.GetChild(i).GetComponent<SpriteRenderer>().color = Color.white;
+            }
         }
     }
 }

@@ -89,10 +89,13 @@ public class LevelTests : GameTest
         Assert.Contains("Game/Name: Ghost", Play(2));
         var ghost = LevelObject<GhostWall>();
         var moveable = LevelObject<MoveableWall>().transform;
+        Run("key Space\nwait 8\nkey Space\ndown LeftArrow\nwait 30\nup LeftArrow\nwait 60"); // land on the ghost wall's top: a tombstone on it
+        var tomb = ghost.transform.GetChild(0).GetComponent<SpriteRenderer>();
 
         Run("key Space\nwait 5\ndown LeftArrow\nwait 30\nup LeftArrow\ndown RightArrow\nwait 2"); // grab the ghost wall's side, let go
         Assert.False(ghost.boxColl.enabled);
         Assert.Equal(Color.clear, ghost.sr.color);
+        Assert.Equal(Color.clear, tomb.color);
         Assert.True(moveable.position.y < 5); // falling onto the wall below it
 
         string shown = Run("wait 31\nup RightArrow\nwait 8\nshow"); // drift into the hazard wall's side
@@ -100,6 +103,7 @@ public class LevelTests : GameTest
         Assert.Equal(Vector3.zero, P.transform.position);
         Assert.True(ghost.boxColl.enabled);
         Assert.Equal(ghost.activeColour, ghost.sr.color);
+        Assert.Equal(Color.white, tomb.color);
         Assert.InRange(moveable.position.y, 7.9f, 8f); // back at its start
 
         // A flag saves the moveable wall's place (still falling): the next reset puts it there, not at its start.
