@@ -556,13 +556,12 @@ public class Player : MonoBehaviour
         {
             GameObject ghostFlag = Instantiate(ghostFlagPrefab, flag.transform.position, flag.transform.rotation);
             ghostFlag.GetComponent<GhostFlag>().
-            Initialise(gm.gameActions.ToArray(), gm.savedActions.ToArray(), savedSize, flipXSaved, savedShroomTimer, savedInvulnerableTimer, savedFeatherTimer, (Vector2)spawnPoint.transform.position, gm.checkpointTimer, gm.checkpointShotgunTimer, savedHasJump, walls);
+            Initialise(gm.gameActions.ToArray(), gm.savedActions.ToArray(), savedSize, flipXSaved, savedShroomTimer, savedInvulnerableTimer, savedFeatherTimer, (Vector2)spawnPoint.transform.position, gm.checkpointTimer, gm.checkpointShotgunTimer, savedHasJump, savedWalls);
             ghostFlags.Add(ghostFlag);
         }
         placedFlagCount += 1;
-        // This shares the same list object as walls rather than copying it, so later changes to
-        // walls also show up in savedWalls.
-        savedWalls = walls;
+        // A copy, so that leaving or clearing walls later does not change the checkpoint's walls.
+        savedWalls = new List<Wall>(walls);
         flipXSaved = sr.flipX;
         savedSize = transform.localScale;
         savedInvulnerableTimer = invulernableTimer;
@@ -658,7 +657,6 @@ public class Player : MonoBehaviour
             for(int i = 0; i < savedList.Count; i++) {
                 actionsList.Add(savedList[i]);
             }
-            // If savedWalls still aliases walls, this also empties the live contact list.
             savedWalls.Clear();
             gm.savedActions.Clear();
         }

@@ -86,7 +86,7 @@ public class LevelTests : GameTest
     public void L2_HazardKillsGhostWallVanishesAndReturnsMoveableWallGoesBack()
     {
         Beaten("Mossy Keep/Leap", "Mossy Keep/Climb");
-        Assert.Contains("Game/Name: Ghost", Play(2));
+        Assert.Contains("Game/Name: Ghost", Play(2, difficulty: "Apprentice"));
         var ghost = LevelObject<GhostWall>();
         var moveable = LevelObject<MoveableWall>().transform;
         Run("key Space\nwait 8\nkey Space\ndown LeftArrow\nwait 30\nup LeftArrow\nwait 60"); // land on the ghost wall's top: a tombstone on it
@@ -113,6 +113,14 @@ public class LevelTests : GameTest
         Assert.Equal(P.flag.transform.position, P.transform.position);
         Assert.InRange(saved, 4.5f, 7.5f);
         Assert.InRange(moveable.position.y, saved - 0.2f, saved + 0.1f);
+        Run("down RightArrow\nwait 10\nup RightArrow"); // the flag's wall counts as touched at the reset: the first leave is skipped
+        Assert.True(ghost.boxColl.enabled);
+        // Likewise after a second flag, lower on the same wall, is picked up: the first flag's walls count again.
+        Run("down LeftArrow\nwait 20\nkey Mouse0\nkey Mouse0\nup LeftArrow\nwait 50");
+        Assert.Equal(1, Flags());
+        Assert.Equal(P.flag.transform.position, P.transform.position);
+        Run("down RightArrow\nwait 10\nup RightArrow");
+        Assert.True(ghost.boxColl.enabled);
     }
 
     [Fact]
