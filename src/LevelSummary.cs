@@ -162,7 +162,7 @@ public class LevelSummary : MonoBehaviour
 		starTargets[0] = gm.level.star1;
 		starTargets[1] = gm.level.star2;
 		starTargets[2] = gm.level.star3;
-		targetTime = targetTimeShotgun;
+		targetTime = targetTimeClassic;
 		star3 = gm.level.star3;
 
 		// Checked in increasing strictness so the highest star met wins; times at or under the

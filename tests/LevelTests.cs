@@ -217,12 +217,15 @@ public class LevelTests : GameTest
         Assert.Contains("Summary/Series/SeriesBest: --:--:---", Run(SolveLeap() + Skip + "show"));
         Assert.Contains("Game/Timer: <mspace=10>00:00:916", Run("key Space\nwait 40\nshow")); // Climb goes on from Leap's time
 
-        string shown = Run(SolveClimb + Skip + Skip + Skip + "show");
-        Assert.Contains("SeriesSummary/Time: <mspace=16>00:02:599", shown);
+        // A restart in Climb counts in the series time, not in the level time the stars and their bars are taken from.
+        Run("key Space\nwait 58\nkey R\nwait 2\n" + SolveClimb + Skip);
+        Assert.Equal(1.6f / GM.Instance.timer - 1 / 3f, GM.Instance.levelSummary.starFills[2].fillAmount, 3); // beats 4 and 2.5, not 1.6
+        string shown = Run(Skip + Skip + "show");
+        Assert.Contains("SeriesSummary/Time: <mspace=16>00:03:599", shown);
         Assert.Contains("SeriesSummary/Row0/Name: Leap", shown);
         Assert.Contains("SeriesSummary/Row1/Name: Climb", shown);
         Assert.DoesNotContain("Row2", shown);
-        Assert.Equal("00:02:599", Best("DefaultStages/Mossy Keep/Mossy Keep.muros"));
+        Assert.Equal("00:03:599", Best("DefaultStages/Mossy Keep/Mossy Keep.muros"));
         Assert.Contains(1, Saved("account.murus")["unlockedPlayerSkins"].AsArray().Select(n => n.GetValue<int>()));
 
         Assert.StartsWith("scene MenuScene", Run("key Space\nwait 40\nshow"));
