@@ -268,7 +268,7 @@ public class GM : MonoBehaviour
             }
             pausedScreen.SetActive(false);
             isPaused = false;
-            Time.timeScale = 1;
+            Time.timeScale = player.isSlowed ? 0.5f : 1;
         } else
         {
 
@@ -502,7 +502,7 @@ public class GM : MonoBehaviour
             isEndScreen = false;
             endScreen.SetActive(false);
             gameScreen.SetActive(true);
-            Time.timeScale = 1;
+            Time.timeScale = player.isSlowed ? 0.5f : 1;
             pickupCount = 0;
             player.OnReset();
             onReset();

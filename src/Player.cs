@@ -501,8 +501,8 @@ public class Player : MonoBehaviour
                 gm.music.lowPass.enabled = true;
                 isSlowed = true;
                 // Half time scale with a timer modifier of 2 keeps the recorded time in real
-                // seconds while the game runs slowed.
-                Time.timeScale = 0.5f;
+                // seconds while the game runs slowed. Paused or on the end screen, time stays at 0.
+                Time.timeScale = gm.isEndScreen || gm.isPaused ? 0f : 0.5f;
                 gm.timeModifier = 2f;
             } else if (Input.GetKeyUp(MM.timeSlow)) {
                 // When the key is released while paused or on the end screen, time has to stay at
@@ -525,8 +525,9 @@ public class Player : MonoBehaviour
                     timeslowTimer -= Time.deltaTime;
                 }
                 else {
-                    // Running out of budget resets the time scale but leaves the low-pass filter
-                    // and timeModifier as they are until the key is released.
+                    // Running out of budget resets the time scale and timeModifier but leaves the
+                    // low-pass filter on until the key is released.
+                    gm.timeModifier = 1f;
                     if (gm.isEndScreen || gm.isPaused) {
                         Time.timeScale = 0;
                     } else {

@@ -189,6 +189,17 @@ public class LevelTests : GameTest
         Assert.Equal(0.5f, Time.timeScale);
         Run("up Mouse1\nwait 2");
         Assert.Equal(1f, Time.timeScale);
+
+        // Slowed, the level time keeps to real seconds: unpaused after the key was pressed while paused (the game stays still),
+        // after a restart, and once the slow has run out.
+        float Timed(string commands) { float t = GM.Instance.timer; Run(commands); return GM.Instance.timer - t; }
+        Run("key Escape\ndown Mouse1\nwait 5");
+        Assert.Equal(0f, Time.timeScale);
+        Assert.Equal(0.5f, Timed("key Escape\nwait 28"), 0.04);
+        Run("key R");
+        Assert.Equal(0.5f, Timed("key Space\nwait 28"), 0.04);
+        Run("wait 200");
+        Assert.Equal(0.5f, Timed("key Space\nwait 28"), 0.04);
     }
 
     [Fact]
