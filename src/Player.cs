@@ -606,8 +606,8 @@ public class Player : MonoBehaviour
     public void PickupCheckpoint()
     {
         aS.PlayOneShot(flagPickup);
-        // The saved effect timers are cleared because the restored checkpoint state never carries
-        // them over. The ghost values go into the live timers instead.
+        // The saved effect timers are cleared, as the level start has none; when earlier flags
+        // remain, the newest ghost's values are restored into them below.
         placedFlagCount -= 1;
         savedInvulnerableTimer = 0;
         savedFeatherTimer = 0;
@@ -625,9 +625,9 @@ public class Player : MonoBehaviour
             GhostFlag ghostFlag = ghostFlags[ghostFlags.Count - 1].GetComponent<GhostFlag>();
 
             spawnPoint.position = ghostFlag.savedSpawnPoint;
-            shroomTimer = ghostFlag.savedShroomTimer;
-            featherTimer = ghostFlag.savedFeatherTimer;
-            invulernableTimer = ghostFlag.savedInvulnerableTimer;
+            savedShroomTimer = ghostFlag.savedShroomTimer;
+            savedFeatherTimer = ghostFlag.savedFeatherTimer;
+            savedInvulnerableTimer = ghostFlag.savedInvulnerableTimer;
             savedSize = ghostFlag.savedSize;
             savedHasJump = ghostFlag.savedJump;
             gm.checkpointTimer = ghostFlag.savedTime;
@@ -883,7 +883,7 @@ public class Player : MonoBehaviour
         if(savedInvulnerableTimer == 0)
             isInvulnerable = false;
         else
-            isInvulnerable = true;
+            StartInvulernability(savedInvulnerableTimer);
 
         if(savedFeatherTimer == 0)
             rb.gravityScale = 3.0f;

@@ -322,6 +322,26 @@ public class LevelTests : GameTest
         Assert.Equal(count, Flags());
     }
 
+    // Shrink: two flags placed on the wall's side during the star, the second picked up: the star runs on its own time,
+    // and the death when it ends goes back to the first flag with the star time left there.
+    [Fact]
+    public void Flags_KeepTheStarTimeTheyWerePlacedWith()
+    {
+        Beaten("Mossy Keep/Leap", "Mossy Keep/Climb", "Sky Ruins/Ghost");
+        Play(2, "Levels/Level2", "Apprentice");
+        Run("key Space\nwait 20\nkey Space\nwait 40\ndown LeftArrow\nwait 24\nkey Mouse0\nwait 6\nkey Mouse0"); // the star, then the flags
+        float left = P.invulernableTimer;
+        Run("key Mouse0\nup LeftArrow");
+        Assert.Equal(1, Flags());
+        Assert.True(P.invulernableTimer < left);
+
+        Run("wait 150"); // on the bottom edge until the star ends
+        Assert.Equal(P.flag.transform.position, P.transform.position);
+        Assert.True(P.isInvulnerable);
+        Run("key Space\nwait 30");
+        Assert.True(P.isInvulnerable);
+    }
+
     // The level file keeps the best time: a faster run replaces it ("New best!"), a slower one keeps it.
     [Fact]
     public void Highscore_IsSavedOnlyWhenBetter()
