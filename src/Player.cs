@@ -649,6 +649,7 @@ public class Player : MonoBehaviour
             flag.SetActive(false);
             gm.spawnPoint.position = gm.startingSpawnPos;
             savedSize = Vector2.one;
+            savedHasJump = true;
             // These are aliases, not copies. Clearing gameActions and then refilling it from
             // savedActions puts every action made since the level start back into the current
             // actions.

@@ -166,6 +166,12 @@ public class LevelTests : GameTest
     public void L4_FlagsOnWallsUpToTheCountDeathReturnsToThemPickupGoesBackSlowKeySlowsTime()
     {
         Play(1, difficulty: "Apprentice");
+        // A flag placed on the wall in the frame after a jump off it, so without a jump, and picked up: a restart gives the jump back.
+        Run("key Space\ndown RightArrow\nwait 34\nup RightArrow\ndown LeftArrow\ndown Space\ndown Mouse0\nup Mouse0\nkey Mouse0\nup Space\nup LeftArrow");
+        Assert.Equal(0, Flags());
+        Run("key R\nwait 2");
+        Assert.True(P.hasJump);
+
         Run(AirFlag);
         Assert.Equal(0, Flags());
         double flagTime = Clock(Run(WallFlags + "show"), "Timer");
