@@ -206,8 +206,8 @@ public class GM : MonoBehaviour
                 Vector2 oe;
                 // A distant orb gets a line of a fixed length, 30 units along its direction. For
                 // example, an orb 50 units away gets a line that ends 30 units out. An orb within
-                // 20 units gets a line that reaches it.
-                if (Vector2.Distance(pos, end) > 20)
+                // 30 units gets a line that reaches it.
+                if (Vector2.Distance(pos, end) > 30)
                 {
                     oe = pos + dir * 30;
                 } else
@@ -432,9 +432,11 @@ public class GM : MonoBehaviour
                         for (int k = 0; k < acc.unlockedPlayerSkins.Length; k++)
                         {
                             Debug.Log("EXISTING THING POGGERS");
-                            // Newly found skins are merged with skins already unlocked. Duplicates
-                            // are not removed before the account is saved.
-                            skinsFound.Add(acc.unlockedPlayerSkins[k]);
+                            // Newly found skins are merged with skins already unlocked, each once.
+                            if (!skinsFound.Contains(acc.unlockedPlayerSkins[k]))
+                            {
+                                skinsFound.Add(acc.unlockedPlayerSkins[k]);
+                            }
                         }
                     }
                     SaveSystem.SaveAccount(skinsFound.ToArray(), acc.unlockedMapSkins);

@@ -892,6 +892,7 @@ public class Player : MonoBehaviour
         if(savedShroomTimer == 0) {
             rb.sharedMaterial = playerMaterial;
             coll.sharedMaterial = playerMaterial;
+            isShroom = false;
         }
         
         hasJump = savedHasJump;
