@@ -501,8 +501,8 @@ public class Player : MonoBehaviour
                 gm.music.lowPass.enabled = true;
                 isSlowed = true;
                 // Half time scale with a timer modifier of 2 keeps the recorded time in real
-                // seconds while the game runs slowed.
-                Time.timeScale = 0.5f;
+                // seconds while the game runs slowed. Paused or on the end screen, time stays at 0.
+                Time.timeScale = gm.isEndScreen || gm.isPaused ? 0f : 0.5f;
                 gm.timeModifier = 2f;
             } else if (Input.GetKeyUp(MM.timeSlow)) {
                 // When the key is released while paused or on the end screen, time has to stay at
@@ -525,8 +525,9 @@ public class Player : MonoBehaviour
                     timeslowTimer -= Time.deltaTime;
                 }
                 else {
-                    // Running out of budget resets the time scale but leaves the low-pass filter
-                    // and timeModifier as they are until the key is released.
+                    // Running out of budget resets the time scale and timeModifier but leaves the
+                    // low-pass filter on until the key is released.
+                    gm.timeModifier = 1f;
                     if (gm.isEndScreen || gm.isPaused) {
                         Time.timeScale = 0;
                     } else {
@@ -556,13 +557,12 @@ public class Player : MonoBehaviour
         {
             GameObject ghostFlag = Instantiate(ghostFlagPrefab, flag.transform.position, flag.transform.rotation);
             ghostFlag.GetComponent<GhostFlag>().
-            Initialise(gm.gameActions.ToArray(), gm.savedActions.ToArray(), savedSize, flipXSaved, savedShroomTimer, savedInvulnerableTimer, savedFeatherTimer, (Vector2)spawnPoint.transform.position, gm.checkpointTimer, gm.checkpointShotgunTimer, savedHasJump, walls);
+            Initialise(gm.gameActions.ToArray(), gm.savedActions.ToArray(), savedSize, flipXSaved, savedShroomTimer, savedInvulnerableTimer, savedFeatherTimer, (Vector2)spawnPoint.transform.position, gm.checkpointTimer, gm.checkpointShotgunTimer, savedHasJump, savedWalls);
             ghostFlags.Add(ghostFlag);
         }
         placedFlagCount += 1;
-        // This shares the same list object as walls rather than copying it, so later changes to
-        // walls also show up in savedWalls.
-        savedWalls = walls;
+        // A copy, so that leaving or clearing walls later does not change the checkpoint's walls.
+        savedWalls = new List<Wall>(walls);
         flipXSaved = sr.flipX;
         savedSize = transform.localScale;
         savedInvulnerableTimer = invulernableTimer;
@@ -606,8 +606,8 @@ public class Player : MonoBehaviour
     public void PickupCheckpoint()
     {
         aS.PlayOneShot(flagPickup);
-        // The saved effect timers are cleared because the restored checkpoint state never carries
-        // them over. The ghost values go into the live timers instead.
+        // The saved effect timers are cleared, as the level start has none; when earlier flags
+        // remain, the newest ghost's values are restored into them below.
         placedFlagCount -= 1;
         savedInvulnerableTimer = 0;
         savedFeatherTimer = 0;
@@ -625,9 +625,9 @@ public class Player : MonoBehaviour
             GhostFlag ghostFlag = ghostFlags[ghostFlags.Count - 1].GetComponent<GhostFlag>();
 
             spawnPoint.position = ghostFlag.savedSpawnPoint;
-            shroomTimer = ghostFlag.savedShroomTimer;
-            featherTimer = ghostFlag.savedFeatherTimer;
-            invulernableTimer = ghostFlag.savedInvulnerableTimer;
+            savedShroomTimer = ghostFlag.savedShroomTimer;
+            savedFeatherTimer = ghostFlag.savedFeatherTimer;
+            savedInvulnerableTimer = ghostFlag.savedInvulnerableTimer;
             savedSize = ghostFlag.savedSize;
             savedHasJump = ghostFlag.savedJump;
             gm.checkpointTimer = ghostFlag.savedTime;
@@ -649,6 +649,7 @@ public class Player : MonoBehaviour
             flag.SetActive(false);
             gm.spawnPoint.position = gm.startingSpawnPos;
             savedSize = Vector2.one;
+            savedHasJump = true;
             // These are aliases, not copies. Clearing gameActions and then refilling it from
             // savedActions puts every action made since the level start back into the current
             // actions.
@@ -658,7 +659,6 @@ public class Player : MonoBehaviour
             for(int i = 0; i < savedList.Count; i++) {
                 actionsList.Add(savedList[i]);
             }
-            // If savedWalls still aliases walls, this also empties the live contact list.
             savedWalls.Clear();
             gm.savedActions.Clear();
         }
@@ -884,7 +884,7 @@ public class Player : MonoBehaviour
         if(savedInvulnerableTimer == 0)
             isInvulnerable = false;
         else
-            isInvulnerable = true;
+            StartInvulernability(savedInvulnerableTimer);
 
         if(savedFeatherTimer == 0)
             rb.gravityScale = 3.0f;
@@ -892,6 +892,7 @@ public class Player : MonoBehaviour
         if(savedShroomTimer == 0) {
             rb.sharedMaterial = playerMaterial;
             coll.sharedMaterial = playerMaterial;
+            isShroom = false;
         }
         
         hasJump = savedHasJump;

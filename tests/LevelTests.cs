@@ -86,13 +86,16 @@ public class LevelTests : GameTest
     public void L2_HazardKillsGhostWallVanishesAndReturnsMoveableWallGoesBack()
     {
         Beaten("Mossy Keep/Leap", "Mossy Keep/Climb");
-        Assert.Contains("Game/Name: Ghost", Play(2));
+        Assert.Contains("Game/Name: Ghost", Play(2, difficulty: "Apprentice"));
         var ghost = LevelObject<GhostWall>();
         var moveable = LevelObject<MoveableWall>().transform;
+        Run("key Space\nwait 8\nkey Space\ndown LeftArrow\nwait 30\nup LeftArrow\nwait 60"); // land on the ghost wall's top: a tombstone on it
+        var tomb = ghost.transform.GetChild(0).GetComponent<SpriteRenderer>();
 
         Run("key Space\nwait 5\ndown LeftArrow\nwait 30\nup LeftArrow\ndown RightArrow\nwait 2"); // grab the ghost wall's side, let go
         Assert.False(ghost.boxColl.enabled);
         Assert.Equal(Color.clear, ghost.sr.color);
+        Assert.Equal(Color.clear, tomb.color);
         Assert.True(moveable.position.y < 5); // falling onto the wall below it
 
         string shown = Run("wait 31\nup RightArrow\nwait 8\nshow"); // drift into the hazard wall's side
@@ -100,6 +103,7 @@ public class LevelTests : GameTest
         Assert.Equal(Vector3.zero, P.transform.position);
         Assert.True(ghost.boxColl.enabled);
         Assert.Equal(ghost.activeColour, ghost.sr.color);
+        Assert.Equal(Color.white, tomb.color);
         Assert.InRange(moveable.position.y, 7.9f, 8f); // back at its start
 
         // A flag saves the moveable wall's place (still falling): the next reset puts it there, not at its start.
@@ -109,6 +113,14 @@ public class LevelTests : GameTest
         Assert.Equal(P.flag.transform.position, P.transform.position);
         Assert.InRange(saved, 4.5f, 7.5f);
         Assert.InRange(moveable.position.y, saved - 0.2f, saved + 0.1f);
+        Run("down RightArrow\nwait 10\nup RightArrow"); // the flag's wall counts as touched at the reset: the first leave is skipped
+        Assert.True(ghost.boxColl.enabled);
+        // Likewise after a second flag, lower on the same wall, is picked up: the first flag's walls count again.
+        Run("down LeftArrow\nwait 20\nkey Mouse0\nkey Mouse0\nup LeftArrow\nwait 50");
+        Assert.Equal(1, Flags());
+        Assert.Equal(P.flag.transform.position, P.transform.position);
+        Run("down RightArrow\nwait 10\nup RightArrow");
+        Assert.True(ghost.boxColl.enabled);
     }
 
     [Fact]
@@ -154,6 +166,12 @@ public class LevelTests : GameTest
     public void L4_FlagsOnWallsUpToTheCountDeathReturnsToThemPickupGoesBackSlowKeySlowsTime()
     {
         Play(1, difficulty: "Apprentice");
+        // A flag placed on the wall in the frame after a jump off it, so without a jump, and picked up: a restart gives the jump back.
+        Run("key Space\ndown RightArrow\nwait 34\nup RightArrow\ndown LeftArrow\ndown Space\ndown Mouse0\nup Mouse0\nkey Mouse0\nup Space\nup LeftArrow");
+        Assert.Equal(0, Flags());
+        Run("key R\nwait 2");
+        Assert.True(P.hasJump);
+
         Run(AirFlag);
         Assert.Equal(0, Flags());
         double flagTime = Clock(Run(WallFlags + "show"), "Timer");
@@ -177,6 +195,17 @@ public class LevelTests : GameTest
         Assert.Equal(0.5f, Time.timeScale);
         Run("up Mouse1\nwait 2");
         Assert.Equal(1f, Time.timeScale);
+
+        // Slowed, the level time keeps to real seconds: unpaused after the key was pressed while paused (the game stays still),
+        // after a restart, and once the slow has run out.
+        float Timed(string commands) { float t = GM.Instance.timer; Run(commands); return GM.Instance.timer - t; }
+        Run("key Escape\ndown Mouse1\nwait 5");
+        Assert.Equal(0f, Time.timeScale);
+        Assert.Equal(0.5f, Timed("key Escape\nwait 28"), 0.04);
+        Run("key R");
+        Assert.Equal(0.5f, Timed("key Space\nwait 28"), 0.04);
+        Run("wait 200");
+        Assert.Equal(0.5f, Timed("key Space\nwait 28"), 0.04);
     }
 
     [Fact]
@@ -205,12 +234,15 @@ public class LevelTests : GameTest
         Assert.Contains("Summary/Series/SeriesBest: --:--:---", Run(SolveLeap() + Skip + "show"));
         Assert.Contains("Game/Timer: <mspace=10>00:00:916", Run("key Space\nwait 40\nshow")); // Climb goes on from Leap's time
 
-        string shown = Run(SolveClimb + Skip + Skip + Skip + "show");
-        Assert.Contains("SeriesSummary/Time: <mspace=16>00:02:599", shown);
+        // A restart in Climb counts in the series time, not in the level time the stars and their bars are taken from.
+        Run("key Space\nwait 58\nkey R\nwait 2\n" + SolveClimb + Skip);
+        Assert.Equal(1.6f / GM.Instance.timer - 1 / 3f, GM.Instance.levelSummary.starFills[2].fillAmount, 3); // beats 4 and 2.5, not 1.6
+        string shown = Run(Skip + Skip + "show");
+        Assert.Contains("SeriesSummary/Time: <mspace=16>00:03:599", shown);
         Assert.Contains("SeriesSummary/Row0/Name: Leap", shown);
         Assert.Contains("SeriesSummary/Row1/Name: Climb", shown);
         Assert.DoesNotContain("Row2", shown);
-        Assert.Equal("00:02:599", Best("DefaultStages/Mossy Keep/Mossy Keep.muros"));
+        Assert.Equal("00:03:599", Best("DefaultStages/Mossy Keep/Mossy Keep.muros"));
         Assert.Contains(1, Saved("account.murus")["unlockedPlayerSkins"].AsArray().Select(n => n.GetValue<int>()));
 
         Assert.StartsWith("scene MenuScene", Run("key Space\nwait 40\nshow"));
@@ -294,6 +326,26 @@ public class LevelTests : GameTest
         Play(1, difficulty: difficulty);
         Run(AirFlag + WallFlags + FourthFlag);
         Assert.Equal(count, Flags());
+    }
+
+    // Shrink: two flags placed on the wall's side during the star, the second picked up: the star runs on its own time,
+    // and the death when it ends goes back to the first flag with the star time left there.
+    [Fact]
+    public void Flags_KeepTheStarTimeTheyWerePlacedWith()
+    {
+        Beaten("Mossy Keep/Leap", "Mossy Keep/Climb", "Sky Ruins/Ghost");
+        Play(2, "Levels/Level2", "Apprentice");
+        Run("key Space\nwait 20\nkey Space\nwait 40\ndown LeftArrow\nwait 24\nkey Mouse0\nwait 6\nkey Mouse0"); // the star, then the flags
+        float left = P.invulernableTimer;
+        Run("key Mouse0\nup LeftArrow");
+        Assert.Equal(1, Flags());
+        Assert.True(P.invulernableTimer < left);
+
+        Run("wait 150"); // on the bottom edge until the star ends
+        Assert.Equal(P.flag.transform.position, P.transform.position);
+        Assert.True(P.isInvulnerable);
+        Run("key Space\nwait 30");
+        Assert.True(P.isInvulnerable);
     }
 
     // The level file keeps the best time: a faster run replaces it ("New best!"), a slower one keeps it.
