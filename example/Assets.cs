@@ -52,7 +52,7 @@ public static class Assets
         mm.mapSkins = new MapSkin[MapSkinCount];
         for (int i = 0; i < MapSkinCount; i++) { mm.mapSkins[i] = Make<MapSkin>("Map " + i); mm.mapSkins[i].icon = Blank("map" + i); }
 
-        mm.playerSkins = new[] { Skin(0, "Wisp", "", ""), Skin(1, "Ember", FirstStageId, "Beat Mossy Keep"), Skin(2, "Frost", "skyruins", "Beat Sky Ruins") };
+        mm.playerSkins = new[] { Skin(0, "Wisp", "", ""), Skin(1, "Ember", FirstStageId, "Beat Mossy Keep"), Skin(3, "Frost", "skyruins", "Beat Sky Ruins") }; // ids need not follow the list order
     }
 
     static Skin Skin(int id, string name, string stage, string unlock)

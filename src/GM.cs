@@ -421,7 +421,7 @@ public class GM : MonoBehaviour
                     if (skins[i].stageToBeatId == stageId)
                     {
                         changeHappen = true;
-                        skinsFound.Add(i);
+                        skinsFound.Add(skins[i].id);
                     }
                 }
                 if (changeHappen)

@@ -355,6 +355,11 @@ public class MenuTests : GameTest
         Assert.Contains("\"skin\":1", DataFile("PlayerPrefs.json"));
         Start();
         Assert.Equal("Ember", Skin(""));
+
+        Edit("account.murus", ("unlockedPlayerSkins", new JsonArray(0, 1, 3))); // Frost's id 3 is not its place in the list
+        Start();
+        Assert.Equal("Frost", Skin("click SkinRight"));
+        Assert.Contains("\"skin\":3", DataFile("PlayerPrefs.json"));
     }
 
     [Fact]
