@@ -659,11 +659,11 @@ public class GM : MonoBehaviour
                     for (int i = 0; i < level.decorations.Length; i++)
                     {
                         DecorationData decoration = level.decorations[i];
-                        // Only decoration id 0, the text decoration, is built here.
+                        // Every decoration is built; id 0, the text decoration, also gets its text.
+                        GameObject newObject = Instantiate(MM.decorations[decoration.decorationId].spawnedObject, decoration.pos, Quaternion.identity, worldCan);
+                        newObject.GetComponent<RectTransform>().sizeDelta = decoration.size;
                         if (decoration.decorationId == 0)
                         {
-                            GameObject newObject = Instantiate(MM.decorations[decoration.decorationId].spawnedObject, decoration.pos, Quaternion.identity, worldCan);
-                            newObject.GetComponent<RectTransform>().sizeDelta = decoration.size;
                             newObject.GetComponent<TextMeshProUGUI>().text = decoration.text;
                         }
                     }
