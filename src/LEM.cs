@@ -421,13 +421,15 @@ public class LEM : MonoBehaviour, IPointerUpHandler
             {
                 for (int i = 0; i < selectedPItems.Count; i++)
                 {
-                    // Each selected wall that obscures an edge is put back from its own move entry,
-                    // which StartMove pushed; the newest entry may be another wall's.
+                    // Each selected wall that obscures an edge triggers one Undo of its own move
+                    // entry, which StartMove pushed: the entry is put last first, as the newest
+                    // entry may be another wall's.
                     if (IsObscuringEdge(selectedPItems[i].transform))
                     {
                         EditorAction move = edits.FindLast(e => e.obj == selectedPItems[i].gameObject);
-                        selectedPItems[i].transform.position = move.pos;
                         edits.Remove(move);
+                        edits.Add(move);
+                        Undo();
                     }
                 }
 
